@@ -1,0 +1,9 @@
+using Utility.ObjectPool;
+
+namespace Gameplay.Interactables
+{
+    /// <summary>
+    /// Pool manager type for interaction prompts.
+    /// </summary>
+    public class InteractionPromptObjectPoolManager : GameObjectObjectPoolManager { }
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace SaveSystem.Entities
+{
+    /// <summary>
+    /// Declares no members.
+    /// </summary>
+    public class InventoryEntitiy
+    {
+    }
+}
