@@ -1,5 +1,5 @@
 using UnityEngine;
-using Gameplay.DialogueSystem;
+using Gameplay.Dialogue;
 using Gameplay.QuestSystem;
 using SaveSystem.Manager;
 using Utility;

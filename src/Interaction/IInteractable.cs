@@ -1,4 +1,4 @@
-namespace Interaction {
+namespace Gameplay.Interaction {
     /// <summary>
     ///     This interface allows the player to interact with objects.
     /// </summary>

@@ -2,7 +2,7 @@ using Gameplay.Interactables;
 using UnityEngine;
 using UnityEngine.Serialization;
 
-namespace Interaction
+namespace Gameplay.Interaction
 {
     /// <summary>
     /// Base for things the player can interact with; the pooled prompt is taken on focus and given

@@ -1,4 +1,4 @@
-namespace Interaction
+namespace Gameplay.Interaction
 {
     /// <summary>
     /// NPC is first, so it is the default value.

@@ -4,7 +4,6 @@ using Object = UnityEngine.Object;
 using System.Diagnostics;
 using Gameplay.Collectable;
 using Gameplay.QuestSystem;
-using Mono.Data.Sqlite;
 using SaveSystem.PlayerData;
 using UnityEngine;
 using Utility;

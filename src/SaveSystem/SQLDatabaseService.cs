@@ -1,6 +1,5 @@
 using SaveSystem.PlayerData;
 using Gameplay.Collectable;
-using Mono.Data.Sqlite;
 using UnityEngine;
 
 namespace SaveSystem

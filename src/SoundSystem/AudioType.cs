@@ -5,13 +5,13 @@ namespace SoundSystem{
      */
     public enum AudioType
     {
+        /// <summary>
+        /// None is the default value and has no mixer group; such sounds are logged and left unrouted.
+        /// </summary>
+        None,
         Music,
         Ambience,
         SFX,
-        Speech,
-        /// <summary>
-        /// None has no mixer group; such sounds are logged and left unrouted.
-        /// </summary>
-        None
+        Speech
     }
 }

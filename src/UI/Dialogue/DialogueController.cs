@@ -9,7 +9,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Utility;
 using Yarn.Unity;
-using Yarn.Unity.Effects;
+using static Yarn.Unity.Effects;
 
 namespace UI.Dialogue
 {
@@ -42,6 +42,7 @@ namespace UI.Dialogue
             dialogueViewHandler.SetDialogueSettings(mainCharacterImage, npcImage, activeCharacterColor,
                 inactiveCharacterColor);
             dialogueRunner.onDialogueComplete.AddListener(OnDialogueComplete);
+            MonoBehaviourSingleton<DialogueEventSystem>.Instance.RequestDialogueStartEvent += OnRequestDialogueStart;
             
             base.Initialize();
         }
@@ -49,6 +50,7 @@ namespace UI.Dialogue
         protected override void OnApplicationQuit()
         {
             dialogueRunner.onDialogueComplete.RemoveListener(OnDialogueComplete);
+            MonoBehaviourSingleton<DialogueEventSystem>.Instance.RequestDialogueStartEvent -= OnRequestDialogueStart;
 
             base.OnApplicationQuit();
         }
@@ -105,6 +107,14 @@ namespace UI.Dialogue
             // SetNPC with no argument runs after the end event, so listeners still see the NPC's
             // settings.
             dialogueViewHandler.SetNPC();
+            CloseUI();
+        }
+
+        private void OnRequestDialogueStart(NPCSettings npcSettings)
+        {
+            SetDialogue(npcSettings);
+            OpenUI();
+            StartDialogue();
         }
     }
     

@@ -263,7 +263,7 @@ namespace UI.Dialogue
         /// <summary>
         /// Must be called before lines run, or the typed-sound event receives null settings.
         /// </summary>
-        public void SetNPC(NPCSettings npcSettings)
+        public void SetNPC(NPCSettings npcSettings = null)
         {
             currentNPCSettings = npcSettings;
         }

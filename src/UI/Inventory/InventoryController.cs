@@ -150,7 +150,7 @@ namespace UI.Inventory
         {
             switch (eventType)
             {
-                case InventoryItemEventType.ADDED:
+                case InventoryItemEventType.NEW:
                     ItemsValues itemValues = new ItemsValues(item, count);
 
                     // The new item goes to the first free slot, which exists only if the slot

@@ -31,7 +31,7 @@ namespace UI.MainMenu
             // scene loads.
             ruleSetManager.EnableRuleSet(RuleSet.Gameplay);
             MonoBehaviourSingleton<AudioManager>.Instance.FadeOutMusic();
-            StartCoroutine(SceneTransitionHelper.StartSceneTransition(LoadGameplayScene, sceneTransitionDelayValue, isMainMenu: true));
+            StartCoroutine(SceneTransitionHelper.StartSceneTransition(LoadGameplayScene, sceneTransitionDelayValue, adjustMusicVolume: true));
         }
 
         public void OnGameQuit()

@@ -22,7 +22,7 @@ namespace UI.Quest
                 // Objectives are appended as a numbered list under the description, starting at 1.
                 for (int i = 0; i < quest.QuestObjectives.Count; i++)
                 {
-                    QuestObjectiveBase questObjective = quest.QuestObjectives[i];
+                    QuestObjective questObjective = quest.QuestObjectives[i];
                     elementDescriptionText.text += $"\n{i + 1}. {questObjective.Description}";
                 }
                 return;

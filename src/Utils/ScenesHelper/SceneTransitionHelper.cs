@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using UnityEngine;
 using Utility;
-using Utils.Constants;
 
 namespace Utils.ScenesHelper
 {

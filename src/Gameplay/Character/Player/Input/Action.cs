@@ -1,8 +1,9 @@
 namespace Gameplay.Character.Player.Input {
     /// <summary>
-    /// Proceed is the only action and also the default value.
+    /// Proceed is first, so it is the default value.
     /// </summary>
     public enum Action {
         Proceed,
+        Interact,
     }
 }

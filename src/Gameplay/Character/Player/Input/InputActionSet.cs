@@ -7,7 +7,7 @@ namespace Gameplay.Character.Player.Input {
     /// <summary>
     ///     Contains the input callback event, Rired input action. input callback.
     /// </summary>
-    public struct InputActionSet {
+    public record InputActionSet {
         /// <summary>
         /// Null means the callback fires for every action, not a single named one.
         /// </summary>
@@ -17,11 +17,11 @@ namespace Gameplay.Character.Player.Input {
         public UpdateLoopType UpdateLoop { get; }
 
         /// <summary>
-        /// By default the callback fires once per press, during Update.
+        /// By default the callback fires during Update.
         /// </summary>
-        public InputActionSet(string actionName,
-                InputActionEventData.InputActionEventDelegate callback,
-                InputActionEventType eventType = InputActionEventType.ButtonJustPressed,
+        public InputActionSet(InputActionEventData.InputActionEventDelegate callback,
+                InputActionEventType eventType,
+                string actionName,
                 UpdateLoopType updateLoop = UpdateLoopType.Update) {
             ActionName = actionName;
             EventType = eventType;

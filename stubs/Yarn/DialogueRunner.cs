@@ -1,0 +1,355 @@
+// Stand-in for Yarn Spinner for Unity: DialogueRunner, which runs the nodes of a YarnProject through its dialogue views as a coroutine.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.Events;
+
+namespace Yarn.Unity
+{
+    /// <summary>
+    /// Runs a plain subset of Yarn: lines, option groups with indented bodies and <c>&lt;&lt;if&gt;&gt;</c>
+    /// conditions, <c>jump</c>, <c>stop</c>, <c>set $var to true|false</c>, and
+    /// <c>&lt;&lt;command ObjectName args&gt;&gt;</c> calling a [YarnCommand] method on that object.
+    /// </summary>
+    public class DialogueRunner : MonoBehaviour
+    {
+        [SerializeField]
+        private YarnProject yarnProject;
+
+        /// <summary>The views lines and options are presented through; the host fills it.</summary>
+        [SerializeField]
+        public DialogueViewBase[] dialogueViews = new DialogueViewBase[0];
+
+        /// <summary>Invoked after every view got DialogueComplete.</summary>
+        public UnityEvent onDialogueComplete = new UnityEvent();
+
+        /// <summary>Yarn variables; unset ones read false. They live as long as the runner.</summary>
+        private readonly Dictionary<string, bool> variables = new Dictionary<string, bool>();
+
+        public bool IsDialogueRunning { get; private set; }
+
+        public void SetProject(YarnProject project)
+        {
+            yarnProject = project;
+        }
+
+        /// <summary>Starts at the node titled <paramref name="nodeName"/>; an unknown node is logged and ignored.</summary>
+        public void StartDialogue(string nodeName)
+        {
+            if (IsDialogueRunning)
+            {
+                Debug.LogError($"DialogueRunner: cannot start '{nodeName}' while a dialogue is running.");
+                return;
+            }
+            if (yarnProject == null)
+            {
+                Debug.LogError($"DialogueRunner: cannot start '{nodeName}': no Yarn project is set.");
+                return;
+            }
+            if (!yarnProject.TryGetNode(nodeName, out var node))
+            {
+                Debug.LogError($"DialogueRunner: no node named '{nodeName}' in project '{yarnProject.name}'.");
+                return;
+            }
+            if (!gameObject.activeInHierarchy)
+            {
+                Debug.LogError($"DialogueRunner: cannot start '{nodeName}' on the inactive object '{name}'.");
+                return;
+            }
+
+            IsDialogueRunning = true;
+            StartCoroutine(Run(yarnProject, node));
+        }
+
+        /// <summary>The engine stops the coroutine of a disabled runner, so that dialogue is over.</summary>
+        private void OnDisable()
+        {
+            IsDialogueRunning = false;
+        }
+
+        private sealed class Frame
+        {
+            public readonly List<YarnStatement> Block;
+            public int Next;
+
+            public Frame(List<YarnStatement> block)
+            {
+                Block = block;
+            }
+        }
+
+        private IEnumerator Run(YarnProject project, YarnNode start)
+        {
+            // Blocks being run, innermost (an option body) on top.
+            var frames = new Stack<Frame>();
+            frames.Push(new Frame(start.Body));
+            while (frames.Count > 0)
+            {
+                var frame = frames.Peek();
+                if (frame.Next >= frame.Block.Count)
+                {
+                    frames.Pop();
+                    continue;
+                }
+
+                var statement = frame.Block[frame.Next++];
+                if (statement is YarnLine line)
+                {
+                    var localized = line.ToLocalizedLine();
+                    var views = ActiveViews();
+                    var finished = new bool[views.Length];
+                    var interrupted = false;
+                    foreach (var view in views)
+                    {
+                        view.requestInterrupt = () => interrupted = true;
+                    }
+                    for (var i = 0; i < views.Length; i++)
+                    {
+                        var index = i;
+                        views[i].RunLine(localized, () => finished[index] = true);
+                    }
+                    // A view that is destroyed or deactivated while the line shows stops holding it.
+                    while (!interrupted && Enumerable.Range(0, views.Length).Any(i => !finished[i] && IsActive(views[i])))
+                    {
+                        yield return null;
+                    }
+                }
+                else if (statement is YarnOptionGroup group)
+                {
+                    var options = group.Options
+                        .Select((option, i) => new DialogueOption
+                        {
+                            Line = option.Line.ToLocalizedLine(),
+                            IsAvailable = Evaluate(option.Condition),
+                            DialogueOptionID = i,
+                        })
+                        .ToArray();
+                    var views = ActiveViews();
+                    if (views.Length == 0)
+                    {
+                        Debug.LogError("DialogueRunner: no active view can show the options; the dialogue ends.");
+                        break;
+                    }
+
+                    var chosen = -1;
+                    Action<int> onSelected = id =>
+                    {
+                        if (chosen >= 0)
+                        {
+                            return;
+                        }
+                        if (id < 0 || id >= options.Length || !options[id].IsAvailable)
+                        {
+                            Debug.LogWarning($"DialogueRunner: option {id} is not available and is ignored.");
+                            return;
+                        }
+                        chosen = id;
+                    };
+                    foreach (var view in views)
+                    {
+                        view.RunOptions(options, onSelected);
+                    }
+                    while (chosen < 0)
+                    {
+                        yield return null;
+                    }
+                    frames.Push(new Frame(group.Options[chosen].Body));
+                }
+                else if (statement is YarnCommand command)
+                {
+                    var tokens = command.Tokens;
+                    if (tokens[0] == "stop")
+                    {
+                        break;
+                    }
+                    if (tokens[0] == "jump")
+                    {
+                        if (tokens.Length < 2 || !project.TryGetNode(tokens[1], out var target))
+                        {
+                            Debug.LogError($"DialogueRunner: <<{string.Join(" ", tokens)}>> names no node; the dialogue ends.");
+                            break;
+                        }
+                        frames.Clear();
+                        frames.Push(new Frame(target.Body));
+                    }
+                    else if (tokens[0] == "set")
+                    {
+                        SetVariable(tokens);
+                    }
+                    else
+                    {
+                        // A command method may return a coroutine step, which the dialogue waits for.
+                        var result = Dispatch(tokens);
+                        if (result is IEnumerator || result is Coroutine)
+                        {
+                            yield return result;
+                        }
+                    }
+                }
+            }
+
+            IsDialogueRunning = false;
+            foreach (var view in dialogueViews ?? new DialogueViewBase[0])
+            {
+                if (view != null)
+                {
+                    view.DialogueComplete();
+                }
+            }
+            onDialogueComplete?.Invoke();
+        }
+
+        /// <summary>
+        /// Only views whose GameObject is active in the hierarchy take part in lines and options,
+        /// so an inactive view never holds a line or misses a selection it cannot show.
+        /// </summary>
+        private DialogueViewBase[] ActiveViews()
+        {
+            return (dialogueViews ?? new DialogueViewBase[0]).Where(IsActive).ToArray();
+        }
+
+        private static bool IsActive(DialogueViewBase view)
+        {
+            return view != null && view.gameObject.activeInHierarchy;
+        }
+
+        /// <summary>Evaluates true, false, $var or !$var; no condition means true.</summary>
+        private bool Evaluate(string condition)
+        {
+            if (condition == null)
+            {
+                return true;
+            }
+            var expression = condition.Trim();
+            var negate = expression.StartsWith("!");
+            if (negate)
+            {
+                expression = expression.Substring(1).Trim();
+            }
+
+            bool value;
+            if (expression == "true" || expression == "false")
+            {
+                value = expression == "true";
+            }
+            else if (expression.StartsWith("$"))
+            {
+                variables.TryGetValue(expression, out value);
+            }
+            else
+            {
+                Debug.LogError($"DialogueRunner: cannot evaluate '{condition}'; the option is unavailable.");
+                return false;
+            }
+            return negate ? !value : value;
+        }
+
+        /// <summary>set $var to true|false (or "=" for "to").</summary>
+        private void SetVariable(string[] tokens)
+        {
+            if (tokens.Length == 4 && tokens[1].StartsWith("$") && (tokens[2] == "to" || tokens[2] == "=")
+                && bool.TryParse(tokens[3], out var value))
+            {
+                variables[tokens[1]] = value;
+                return;
+            }
+            Debug.LogError($"DialogueRunner: <<{string.Join(" ", tokens)}>> is not 'set $var to true|false'; skipped.");
+        }
+
+        /// <summary>
+        /// Calls the [YarnCommand(tokens[0])] method of a component on the active GameObject named
+        /// tokens[1], passing the remaining words converted to its parameter types.
+        /// </summary>
+        private static object Dispatch(string[] tokens)
+        {
+            var text = $"<<{string.Join(" ", tokens)}>>";
+            if (tokens.Length < 2)
+            {
+                Debug.LogError($"DialogueRunner: {text} names no object; skipped.");
+                return null;
+            }
+            var target = GameObject.Find(tokens[1]);
+            if (target == null)
+            {
+                Debug.LogError($"DialogueRunner: {text}: no active object named '{tokens[1]}'; skipped.");
+                return null;
+            }
+
+            const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+            foreach (var component in target.GetComponents<MonoBehaviour>())
+            {
+                var method = component.GetType().GetMethods(flags)
+                    .FirstOrDefault(m => m.GetCustomAttribute<YarnCommandAttribute>()?.Name == tokens[0]);
+                if (method == null)
+                {
+                    continue;
+                }
+
+                var arguments = ConvertArguments(method.GetParameters(), tokens.Skip(2).ToArray(), text);
+                if (arguments == null)
+                {
+                    return null;
+                }
+                try
+                {
+                    return method.Invoke(component, arguments);
+                }
+                catch (TargetInvocationException exception)
+                {
+                    Debug.LogError($"DialogueRunner: {text} threw {exception.InnerException}");
+                    return null;
+                }
+            }
+
+            Debug.LogError($"DialogueRunner: {text}: no component on '{tokens[1]}' has the command '{tokens[0]}'; skipped.");
+            return null;
+        }
+
+        /// <summary>Converts each word to its parameter's type; null (logged) when they do not fit.</summary>
+        private static object[] ConvertArguments(ParameterInfo[] parameters, string[] words, string text)
+        {
+            if (words.Length > parameters.Length)
+            {
+                Debug.LogError($"DialogueRunner: {text} has {words.Length} arguments, the method takes {parameters.Length}; skipped.");
+                return null;
+            }
+
+            var values = new object[parameters.Length];
+            for (var i = 0; i < parameters.Length; i++)
+            {
+                var parameter = parameters[i];
+                if (i >= words.Length)
+                {
+                    if (!parameter.HasDefaultValue)
+                    {
+                        Debug.LogError($"DialogueRunner: {text} lacks the argument '{parameter.Name}'; skipped.");
+                        return null;
+                    }
+                    values[i] = parameter.DefaultValue;
+                    continue;
+                }
+
+                var type = parameter.ParameterType;
+                try
+                {
+                    values[i] = type == typeof(string) ? words[i]
+                        : type == typeof(bool) ? bool.Parse(words[i])
+                        : type.IsEnum ? Enum.Parse(type, words[i], true)
+                        : type == typeof(GameObject) ? GameObject.Find(words[i])
+                        : Convert.ChangeType(words[i], type, CultureInfo.InvariantCulture);
+                }
+                catch (Exception exception) when (exception is FormatException || exception is InvalidCastException
+                    || exception is OverflowException || exception is ArgumentException)
+                {
+                    Debug.LogError($"DialogueRunner: {text}: '{words[i]}' is not a {type.Name}; skipped.");
+                    return null;
+                }
+            }
+            return values;
+        }
+    }
+}
