@@ -53,8 +53,10 @@ namespace UnityEngine
             Engine.MoveToScene(go.transform.root.gameObject, Engine.DontDestroyScene);
         }
 
-        public static T FindObjectOfType<T>() where T : Object =>
-            Engine.LiveComponents().Where(c => c.gameObject.activeInHierarchy).OfType<T>().FirstOrDefault();
+        public static T FindObjectOfType<T>() where T : Object => FindObjectsOfType<T>().FirstOrDefault();
+
+        public static T[] FindObjectsOfType<T>() where T : Object =>
+            Engine.LiveComponents().Where(c => c.gameObject.activeInHierarchy).OfType<T>().ToArray();
     }
 
     public sealed class GameObject : Object

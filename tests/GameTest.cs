@@ -1,0 +1,25 @@
+using System;
+using System.IO;
+using UnityEngine;
+
+/// <summary>Starts the example to its main menu with the printed log captured.</summary>
+public abstract class GameTest : IDisposable
+{
+    protected readonly StringWriter Log = new StringWriter();
+
+    protected GameTest()
+    {
+        Engine.Output = Log;
+        Host.Start();
+    }
+
+    /// <summary>Runs the commands and returns what they printed.</summary>
+    protected string Run(params string[] commands)
+    {
+        int from = Log.GetStringBuilder().Length;
+        Array.ForEach(commands, Host.Execute);
+        return Log.ToString().Substring(from);
+    }
+
+    public void Dispose() => Engine.Output = Console.Out;
+}
