@@ -1,6 +1,8 @@
 using System;
 using System.IO;
+using App;
 using UnityEngine;
+using Utility;
 
 /// <summary>Starts the example to its main menu with the printed log captured.</summary>
 public abstract class GameTest : IDisposable
@@ -20,6 +22,10 @@ public abstract class GameTest : IDisposable
         Array.ForEach(commands, Host.Execute);
         return Log.ToString().Substring(from);
     }
+
+    protected static GameStateManager Game => MonoBehaviourSingleton<GameStateManager>.Instance;
+
+    protected void StartGame() => Run("submit", "wait 3");
 
     public void Dispose() => Engine.Output = Console.Out;
 }

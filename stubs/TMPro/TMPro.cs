@@ -28,10 +28,15 @@ namespace TMPro
         public string text { get => textValue; set => textValue = value ?? ""; }
         public void SetText(string sourceText) => text = sourceText;
 
+        /// <summary>Setting it also sets the canvas alpha that CrossFadeAlpha moved.</summary>
         public float alpha
         {
             get => color.a;
-            set => color = new Color(color.r, color.g, color.b, value);
+            set
+            {
+                color = new Color(color.r, color.g, color.b, value);
+                CrossFadeAlpha(value, 0f, true);
+            }
         }
 
         /// <summary>The text as shown: tags left out, cut at maxVisibleCharacters.</summary>
