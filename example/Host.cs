@@ -88,7 +88,7 @@ public static class Host
     /// <summary>The commands on a named object; a name that finds nothing is said and changes nothing.</summary>
     private static bool Act(string command, string name, string value)
     {
-        GameObject target = name == null ? EventSystem.current?.currentSelectedGameObject : GameObject.Find(name);
+        GameObject target = name == null ? EventSystem.current?.currentSelectedGameObject : Find(name);
         if (target == null)
         {
             Say(name == null ? "Nothing is selected." : $"There is no object named '{name}'.");
@@ -103,7 +103,10 @@ public static class Host
         switch (command)
         {
             case "goto":
-                GameObject.Find("Player").transform.position = target.transform.position;
+                Transform player = GameObject.Find("Player").transform;
+                Vector3 away = player.position - target.transform.position;
+                away.y = 0;
+                player.position = target.transform.position + (away.magnitude > 0.01f ? away.normalized : Vector3.right * -1f);
                 break;
             case "select":
                 EventSystem.current.SetSelectedGameObject(target);
@@ -125,6 +128,15 @@ public static class Host
         return true;
     }
 
+    /// <summary>An active object by name; NAME#N is the N-th of that name.</summary>
+    private static GameObject Find(string name)
+    {
+        string[] parts = name.Split('#');
+        int index = parts.Length > 1 && int.TryParse(parts[1], out int n) ? n - 1 : 0;
+        return UnityEngine.Object.FindObjectsOfType<Transform>().Select(t => t.gameObject)
+            .Where(g => g.name == parts[0]).Distinct().Skip(index).FirstOrDefault();
+    }
+
     /// <summary>The screen: the loaded scenes, the rule set, the selection, each visible text and image, and what
     /// plays.</summary>
     public static void Show()
@@ -136,7 +148,7 @@ public static class Host
         Say("Selected: " + (selected != null ? selected.name : "nothing"));
         foreach (Graphic graphic in UnityEngine.Object.FindObjectsOfType<Graphic>())
         {
-            float alpha = graphic.color.a * graphic.canvasAlpha;
+            float alpha = graphic.color.a * graphic.canvasAlpha * graphic.GetComponentsInParent<CanvasGroup>().Aggregate(1f, (a, g) => a * g.alpha);
             if (graphic is TMP_Text text && text.VisibleText.Length > 0 && alpha > 0.01f)
             {
                 Say($"  Text  {Path(graphic.transform)}: \"{text.VisibleText}\"{Faded(alpha)}");

@@ -173,6 +173,16 @@ namespace UnityEngine
             return default;
         }
 
+        public T[] GetComponentsInParent<T>()
+        {
+            List<T> found = new List<T>();
+            for (Transform t = transform; t != null; t = t.parent)
+            {
+                found.AddRange(t.gameObject.GetComponents<T>());
+            }
+            return found.ToArray();
+        }
+
         public T GetComponentInChildren<T>(bool includeInactive = false) => GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
 
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) =>
@@ -203,6 +213,7 @@ namespace UnityEngine
         public T GetComponent<T>() => gameObject.GetComponent<T>();
         public T[] GetComponents<T>() => gameObject.GetComponents<T>();
         public T GetComponentInParent<T>() => gameObject.GetComponentInParent<T>();
+        public T[] GetComponentsInParent<T>() => gameObject.GetComponentsInParent<T>();
         public T GetComponentInChildren<T>(bool includeInactive = false) => gameObject.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => gameObject.GetComponentsInChildren<T>(includeInactive);
         public void SendMessage(string methodName) => gameObject.SendMessage(methodName);

@@ -36,6 +36,11 @@ namespace Gameplay.QuestSystem
             {
                 quests.Add(Instantiate(quest));
             }
+            // A copy's required quest is the copy that progresses, not the shared asset.
+            foreach (var quest in quests)
+            {
+                quest.RequiredQuest = quests.Find(copy => quest.RequiredQuest && copy.Id == quest.RequiredQuest.Id) ?? quest.RequiredQuest;
+            }
             questEventSystem = MonoBehaviourSingleton<QuestEventSystem>.Instance;
             questEventSystem.FinishQuestEvent += OnQuestFinish;
 
