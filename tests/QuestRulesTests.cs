@@ -1,4 +1,6 @@
 using System.Collections.Generic;
+using System.IO;
+using SaveSystem;
 using App;
 using Gameplay.Character.NPC;
 using Gameplay.Collectable;
@@ -59,5 +61,93 @@ public class QuestRulesTests
 
         Assert.True(MonoBehaviourSingleton<GameStateManager>.Instance.ItemInventoryManager.TryGetItemCount(coin, out int count));
         Assert.Equal(3, count);
+    }
+}
+
+public class QuestObjectiveRulesTests
+{
+    private readonly NPCSettings npc = Engine.Asset<NPCSettings>("Elder", n => n.Id = "elder");
+    private readonly PlaceData mill = Engine.Asset<PlaceData>("Mill", p => p.Id = "mill");
+    private readonly Item herb = Engine.Asset<Item>("Herb");
+    private readonly StringWriter log = new StringWriter();
+
+    public QuestObjectiveRulesTests()
+    {
+        Engine.Reset();
+        Engine.Output = log;
+        Engine.Boot();
+        Assert.NotNull(MonoBehaviourSingleton<GameStateManager>.Instance);
+    }
+
+    private static ItemInventoryManager Items => MonoBehaviourSingleton<GameStateManager>.Instance.ItemInventoryManager;
+    private static QuestEventSystem Quests => MonoBehaviourSingleton<QuestEventSystem>.Instance;
+
+    private Quest NewQuest(string title, params QuestObjective[] objectives) =>
+        Engine.Asset<Quest>(title, q => { q.Id = title; q.Title = title; q.QuestObjectives.AddRange(objectives); });
+
+    private T Objective<T>(string name, params object[] fields) where T : QuestObjective =>
+        Engine.Asset<T>(name, o => World.Set(o, fields));
+
+    [Fact]
+    public void ObjectivesCompleteOnlyInTheirOrder()
+    {
+        TalkObjective talk = Objective<TalkObjective>("Talk", "NPCSettings", npc);
+        GotoObjective reach = Objective<GotoObjective>("Goto", "PlaceData", mill);
+        Quest quest = NewQuest("Mill", talk, reach);
+        Quests.OnQuestAssign(quest);
+
+        Quests.OnGotoTrigger(mill);
+        Assert.False(reach.Completed);
+        MonoBehaviourSingleton<DialogueEventSystem>.Instance.OnDialogueEndEvent(npc);
+        Assert.Same(reach, quest.CurrentQuestObjective);
+        Quests.OnGotoTrigger(mill);
+        Assert.True(reach.Completed && quest.IsAtLastObjective());
+    }
+
+    [Fact]
+    public void ObtainCompletesOnlyWhenTheHeldCountReachesTheRequiredCountExactly()
+    {
+        ObtainObjective two = Objective<ObtainObjective>("ObtainTwo", "items", new List<ItemsValues> { new ItemsValues(herb, 2) });
+        Quests.OnQuestAssign(NewQuest("Herbs", two));
+
+        Items.TryAddItem(herb, 1);
+        Items.TryAddItem(herb, 2);
+        Assert.False(two.Completed);
+        Items.TryRemoveItem(herb, 2);
+        Items.TryAddItem(herb, 1);
+        Assert.True(two.Completed);
+    }
+
+    [Fact]
+    public void SupplyTakesTheItemsOnlyDuringEvaluation()
+    {
+        SupplyObjective supply = Objective<SupplyObjective>("Supply", "NPCSettings", npc, "items", new List<ItemsValues> { new ItemsValues(herb, 2) });
+        Quest quest = NewQuest("Tea", supply);
+        Quests.OnQuestAssign(quest);
+        Items.TryAddItem(herb, 2);
+
+        MonoBehaviourSingleton<DialogueEventSystem>.Instance.OnRequestDialogueStart(npc);
+        Assert.False(supply.Completed);
+        quest.IsInEvaluationProcess = true;
+        MonoBehaviourSingleton<DialogueEventSystem>.Instance.OnRequestDialogueStart(npc);
+        Assert.True(supply.Completed);
+        Assert.False(Items.TryGetItemCount(herb, out _));
+    }
+
+    [Fact]
+    public void AssigningAnActiveQuestOrFinishingAFinishedOneIsLogged()
+    {
+        Quest quest = NewQuest("Once", Objective<TalkObjective>("Talk", "NPCSettings", npc));
+        Quests.OnQuestAssign(quest);
+        Quests.OnQuestAssign(quest);
+        Assert.Contains("[QuestInventoryMismatchException]", log.ToString());
+
+        MonoBehaviourSingleton<DialogueEventSystem>.Instance.OnDialogueEndEvent(npc);
+        quest.ConcludedLastObjective = true;
+        Quests.OnQuestFinish(quest);
+        int logged = log.ToString().Split("[QuestInventoryMismatchException]").Length;
+        Quests.OnQuestFinish(quest);
+        Assert.Equal(logged + 1, log.ToString().Split("[QuestInventoryMismatchException]").Length);
+        Assert.Single(MonoBehaviourSingleton<GameStateManager>.Instance.QuestInventoryManager.FinishedQuestsCopy);
     }
 }
