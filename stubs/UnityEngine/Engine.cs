@@ -177,10 +177,7 @@ namespace UnityEngine
         /// <summary>Clears every scene, object, coroutine and registration, for a fresh start in the same process.</summary>
         public static void Reset()
         {
-            foreach (GameObject root in LoadedScenes.Append(DontDestroyScene).SelectMany(s => s.roots).ToList())
-            {
-                DestroyNow(root);
-            }
+            LoadedScenes.Append(DontDestroyScene).ToList().ForEach(DestroyRoots);
             LoadedScenes.Clear();
             DontDestroyScene.roots.Clear();
             coroutines.Clear();
@@ -542,9 +539,18 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>Objects that a destroyed script creates on its way out land in the scene too: they go as well.</summary>
+        private static void DestroyRoots(SceneData scene)
+        {
+            for (int pass = 0; pass < 5 && scene.roots.Count > 0; pass++)
+            {
+                scene.roots.ToList().ForEach(DestroyNow);
+            }
+        }
+
         internal static void UnloadSceneNow(SceneData scene)
         {
-            scene.roots.ToList().ForEach(DestroyNow);
+            DestroyRoots(scene);
             scene.loaded = false;
             LoadedScenes.Remove(scene);
             if (ActiveSceneData == scene)

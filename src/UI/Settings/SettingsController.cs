@@ -37,12 +37,12 @@ namespace UI.Settings
 		
         public override InputActionSet CreateUIOpenAction()
         {
-            return new InputActionSet(one => DisplayUI(one), InputActionEventType.ButtonJustPressed, $"{Action.DisplaySettings}");
+            return new InputActionSet(DisplayUI, InputActionEventType.ButtonJustPressed, $"{Action.DisplaySettings}");
         }
         
         public override InputActionSet CreateUICloseAction()
         {
-            return new InputActionSet(one => DisplayUI(one), InputActionEventType.ButtonJustPressed, $"{Action.DisplaySettings}");
+            return new InputActionSet(DisplayUI, InputActionEventType.ButtonJustPressed, $"{Action.DisplaySettings}");
         }
 
         /// <summary>
