@@ -197,7 +197,7 @@ namespace UnityEngine
         public void Play()
         {
             playing = true;
-            Engine.Output.WriteLine($"[Particles] {name} plays at {transform.position}");
+            Engine.Output.WriteLine($"[Particles] {name} plays");
         }
 
         public void Stop() => playing = false;

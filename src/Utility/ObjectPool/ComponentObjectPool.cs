@@ -66,6 +66,7 @@ namespace Utility.ObjectPool
             T instance = Create();
             unavailablePoolObjects.Add(instance);
             instance.gameObject.transform.SetParent(parent.transform, false);
+            instance.gameObject.SetActive(true);
             return instance;
         }
 

@@ -64,6 +64,7 @@ namespace Utility.ObjectPool
             GameObject allocated = Create();
             unavailablePoolObjects.Add(allocated);
             allocated.transform.SetParent(parent.transform, false);
+            allocated.SetActive(true);
             return allocated;
         }
 
