@@ -28,6 +28,7 @@ public class TalkTests : GameTest
     [Fact]
     public void ADialogueTypesItsLinesOffersItsOptionsAndClosesAtTheEnd()
     {
+        Assert.DoesNotContain("Exception", Run("press Proceed", "wait 1"));
         Run("goto Spawn", "goto Elder", "press Interact", "wait 1");
         Assert.Equal(StateType.Talk, Elder.State);
         Assert.True(Vector3.Dot(Elder.transform.forward, Vector3.right) > 0.99f);

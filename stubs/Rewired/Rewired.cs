@@ -41,8 +41,6 @@ namespace Rewired
         public InputActionEventType eventType { get; internal set; }
 
         public bool IsCurrentInputSource(ControllerType controllerType) => player.LastInputSource == controllerType;
-        public float GetAxis() => player.GetAxis(actionName);
-        public bool GetButton() => player.GetButton(actionName);
     }
 
     public static class ReInput
@@ -157,7 +155,6 @@ namespace Rewired
         public void ClearInputEventDelegates() => registrations.Clear();
 
         public float GetAxis(string actionName) => values.TryGetValue(actionName, out float value) ? value : 0f;
-        public bool GetButton(string actionName) => GetAxis(actionName) != 0f;
         public Vector2 GetAxis2D(string xAction, string yAction) => new Vector2(GetAxis(xAction), GetAxis(yAction));
 
         /// <summary>The host's device: a button held down or let go.</summary>

@@ -117,13 +117,11 @@ namespace UnityEngine.EventSystems
     {
         public BaseEventData(EventSystem eventSystem) => currentInputModule = eventSystem;
         public EventSystem currentInputModule { get; }
-        public GameObject selectedObject => currentInputModule?.currentSelectedGameObject;
     }
 
     public class PointerEventData : BaseEventData
     {
         public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
-        public GameObject pointerEnter { get; set; }
     }
 
     /// <summary>The host submits, clicks and points through it as the player's device would.</summary>
@@ -173,7 +171,7 @@ namespace UnityEngine.EventSystems
         /// <summary>The pointer moves onto the object, then clicks it.</summary>
         public void Click(GameObject target)
         {
-            PointerEventData data = new PointerEventData(this) { pointerEnter = target };
+            PointerEventData data = new PointerEventData(this);
             if (pointerOver != target)
             {
                 if (pointerOver)

@@ -45,7 +45,6 @@ namespace UnityEngine
     {
         public static float deltaTime => (float)Engine.FrameTime;
         public static float time => (float)Engine.time;
-        public static int frameCount => Engine.frameCount;
     }
 
     public static class Application
@@ -162,11 +161,8 @@ namespace UnityEngine
     /// <summary>Plays a state by name and says so; there is no animation to run.</summary>
     public class Animator : Behaviour
     {
-        public string CurrentState { get; private set; }
-
         public void Play(string stateName)
         {
-            CurrentState = stateName;
             Engine.Output.WriteLine($"[Animator] {name} plays {stateName}");
         }
     }
@@ -221,7 +217,7 @@ namespace UnityEngine
         internal abstract float Reach { get; }
 
         internal bool Overlaps(Collider other) =>
-            Vector3.Distance(transform.position + center, other.transform.position + other.center) <= Reach + other.Reach;
+            (transform.position + center - other.transform.position - other.center).magnitude <= Reach + other.Reach;
     }
 
     public class CapsuleCollider : Collider
@@ -229,12 +225,6 @@ namespace UnityEngine
         public float radius = 0.5f;
         public float height = 2f;
         internal override float Reach => radius * Mathf.Max(transform.lossyScale.x, transform.lossyScale.z);
-    }
-
-    public class SphereCollider : Collider
-    {
-        public float radius = 0.5f;
-        internal override float Reach => radius * transform.lossyScale.x;
     }
 
     public class CanvasGroup : Behaviour

@@ -18,7 +18,6 @@ namespace UnityEngine.Events
         protected void Add(Delegate listener) => listeners.Add(listener);
         protected void Remove(Delegate listener) => listeners.Remove(listener);
         public void RemoveAllListeners() => listeners.Clear();
-        public int GetListenerCount() => listeners.Count;
 
         /// <summary>A listener's exception reaches the caller, as in Unity.</summary>
         protected void Raise(params object[] args)

@@ -24,7 +24,6 @@ namespace UnityEngine
         public static int Clamp(int value, int min, int max) => value < min ? min : value > max ? max : value;
         public static float Clamp01(float value) => Clamp(value, 0f, 1f);
         public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
-        public static bool Approximately(float a, float b) => Math.Abs(a - b) < 1e-5f;
         public static int RoundToInt(float f) => (int)Math.Round(f);
     }
 
@@ -39,8 +38,6 @@ namespace UnityEngine
 
         /// <summary>The maximum is excluded.</summary>
         public static int Range(int min, int max) => max <= min ? min : random.Next(min, max);
-
-        public static float value => (float)random.NextDouble();
     }
 
     [Serializable]
@@ -91,9 +88,7 @@ namespace UnityEngine
         public Vector3 normalized => magnitude > 1e-5f ? this * (1 / magnitude) : zero;
 
         public static Vector3 Scale(Vector3 a, Vector3 b) => new Vector3(a.x * b.x, a.y * b.y, a.z * b.z);
-        public static float Distance(Vector3 a, Vector3 b) => (a - b).magnitude;
         public static float Dot(Vector3 a, Vector3 b) => a.x * b.x + a.y * b.y + a.z * b.z;
-        public static Vector3 Cross(Vector3 a, Vector3 b) => new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);
         public static Vector3 Lerp(Vector3 a, Vector3 b, float t) => a + (b - a) * Mathf.Clamp01(t);
         public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
         public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
@@ -206,7 +201,6 @@ namespace UnityEngine
 
         public static Color clear => new Color(0, 0, 0, 0);
         public static Color white => new Color(1, 1, 1);
-        public static Color black => new Color(0, 0, 0);
         public static Color gray => new Color(0.5f, 0.5f, 0.5f);
 
         public static Color Lerp(Color a, Color b, float t)

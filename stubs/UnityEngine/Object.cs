@@ -183,12 +183,6 @@ namespace UnityEngine
             return found.ToArray();
         }
 
-        public T GetComponentInChildren<T>(bool includeInactive = false) => GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
-
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false) =>
-            transform.SelfAndDescendants().Where(t => includeInactive || t.gameObject.activeInHierarchy)
-                .SelectMany(t => t.gameObject.GetComponents<T>()).ToArray();
-
         /// <summary>Calls the method of that name on every MonoBehaviour of this object, as an animation event does.</summary>
         public void SendMessage(string methodName)
         {
@@ -214,8 +208,6 @@ namespace UnityEngine
         public T[] GetComponents<T>() => gameObject.GetComponents<T>();
         public T GetComponentInParent<T>() => gameObject.GetComponentInParent<T>();
         public T[] GetComponentsInParent<T>() => gameObject.GetComponentsInParent<T>();
-        public T GetComponentInChildren<T>(bool includeInactive = false) => gameObject.GetComponentInChildren<T>(includeInactive);
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false) => gameObject.GetComponentsInChildren<T>(includeInactive);
         public void SendMessage(string methodName) => gameObject.SendMessage(methodName);
     }
 
@@ -263,13 +255,6 @@ namespace UnityEngine
 
         public void StopCoroutine(Coroutine routine) => Engine.StopCoroutines(c => c == routine);
         public void StopAllCoroutines() => Engine.StopCoroutines(c => c.owner == this);
-        public void Invoke(string methodName, float time) => StartCoroutine(InvokeLater(methodName, time));
-
-        private IEnumerator InvokeLater(string methodName, float time)
-        {
-            yield return new WaitForSeconds(time);
-            Engine.Send(this, methodName);
-        }
     }
 
     public class ScriptableObject : Object

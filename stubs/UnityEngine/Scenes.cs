@@ -19,8 +19,6 @@ namespace UnityEngine.SceneManagement
         public string path => data?.path ?? "";
         public string name => data?.name ?? "";
         public bool isLoaded => data != null && data.loaded;
-        public bool IsValid() => data != null;
-        public GameObject[] GetRootGameObjects() => data?.roots.ToArray() ?? new GameObject[0];
     }
 
     public static class SceneManager

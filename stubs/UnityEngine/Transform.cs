@@ -37,8 +37,6 @@ namespace UnityEngine
 
         public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
         public Vector3 forward { get => rotation * Vector3.forward; set => rotation = Quaternion.LookRotation(value); }
-        public Vector3 right => rotation * Vector3.right;
-        public Vector3 up => rotation * Vector3.up;
 
         public Vector3 TransformPoint(Vector3 point) => position + rotation * Vector3.Scale(lossyScale, point);
 
@@ -97,11 +95,7 @@ namespace UnityEngine
             }
         }
 
-        public int GetSiblingIndex() => parentValue != null ? parentValue.children.IndexOf(this) : 0;
-
         public Transform Find(string childName) => children.FirstOrDefault(c => c.name == childName);
-
-        public void LookAt(Vector3 worldPosition) => forward = worldPosition - position;
 
         internal IEnumerable<Transform> SelfAndDescendants()
         {
