@@ -66,7 +66,6 @@ namespace UnityEngine
         [NonSerialized] private bool activeSelfValue = true;
 
         public string tag = "Untagged";
-        public int layer;
 
         public GameObject() : this("New Game Object") { }
 

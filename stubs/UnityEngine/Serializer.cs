@@ -57,7 +57,6 @@ namespace UnityEngine
             GameObject copy = new GameObject(source.name, source.transform is RectTransform ? new[] { typeof(RectTransform) } : Type.EmptyTypes);
             copy.SetActiveSilently(parent != null && source.activeSelf);
             copy.tag = source.tag;
-            copy.layer = source.layer;
             if (parent != null)
             {
                 copy.transform.SetParent(parent, false);

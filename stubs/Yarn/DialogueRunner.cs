@@ -2,7 +2,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
@@ -12,8 +11,8 @@ namespace Yarn.Unity
 {
     /// <summary>
     /// Runs a plain subset of Yarn: lines, option groups with indented bodies and <c>&lt;&lt;if&gt;&gt;</c>
-    /// conditions, <c>jump</c>, <c>stop</c>, <c>set $var to true|false</c>, and
-    /// <c>&lt;&lt;command ObjectName args&gt;&gt;</c> calling a [YarnCommand] method on that object.
+    /// conditions, <c>jump</c>, <c>set $var to true|false</c>, and
+    /// <c>&lt;&lt;command ObjectName&gt;&gt;</c> calling a [YarnCommand] method on that object.
     /// </summary>
     public class DialogueRunner : MonoBehaviour
     {
@@ -162,10 +161,6 @@ namespace Yarn.Unity
                 else if (statement is YarnCommand command)
                 {
                     var tokens = command.Tokens;
-                    if (tokens[0] == "stop")
-                    {
-                        break;
-                    }
                     if (tokens[0] == "jump")
                     {
                         if (tokens.Length < 2 || !project.TryGetNode(tokens[1], out var target))
@@ -182,12 +177,7 @@ namespace Yarn.Unity
                     }
                     else
                     {
-                        // A command method may return a coroutine step, which the dialogue waits for.
-                        var result = Dispatch(tokens);
-                        if (result is IEnumerator || result is Coroutine)
-                        {
-                            yield return result;
-                        }
+                        Dispatch(tokens);
                     }
                 }
             }
@@ -262,21 +252,16 @@ namespace Yarn.Unity
 
         /// <summary>
         /// Calls the [YarnCommand(tokens[0])] method of a component on the active GameObject named
-        /// tokens[1], passing the remaining words converted to its parameter types.
+        /// tokens[1].
         /// </summary>
-        private static object Dispatch(string[] tokens)
+        private static void Dispatch(string[] tokens)
         {
             var text = $"<<{string.Join(" ", tokens)}>>";
-            if (tokens.Length < 2)
-            {
-                Debug.LogError($"DialogueRunner: {text} names no object; skipped.");
-                return null;
-            }
-            var target = GameObject.Find(tokens[1]);
+            var target = tokens.Length < 2 ? null : GameObject.Find(tokens[1]);
             if (target == null)
             {
-                Debug.LogError($"DialogueRunner: {text}: no active object named '{tokens[1]}'; skipped.");
-                return null;
+                Debug.LogError($"DialogueRunner: {text} names no active object; skipped.");
+                return;
             }
 
             const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
@@ -284,72 +269,14 @@ namespace Yarn.Unity
             {
                 var method = component.GetType().GetMethods(flags)
                     .FirstOrDefault(m => m.GetCustomAttribute<YarnCommandAttribute>()?.Name == tokens[0]);
-                if (method == null)
+                if (method != null)
                 {
-                    continue;
-                }
-
-                var arguments = ConvertArguments(method.GetParameters(), tokens.Skip(2).ToArray(), text);
-                if (arguments == null)
-                {
-                    return null;
-                }
-                try
-                {
-                    return method.Invoke(component, arguments);
-                }
-                catch (TargetInvocationException exception)
-                {
-                    Debug.LogError($"DialogueRunner: {text} threw {exception.InnerException}");
-                    return null;
+                    Engine.Call(() => method.Invoke(component, null));
+                    return;
                 }
             }
 
             Debug.LogError($"DialogueRunner: {text}: no component on '{tokens[1]}' has the command '{tokens[0]}'; skipped.");
-            return null;
-        }
-
-        /// <summary>Converts each word to its parameter's type; null (logged) when they do not fit.</summary>
-        private static object[] ConvertArguments(ParameterInfo[] parameters, string[] words, string text)
-        {
-            if (words.Length > parameters.Length)
-            {
-                Debug.LogError($"DialogueRunner: {text} has {words.Length} arguments, the method takes {parameters.Length}; skipped.");
-                return null;
-            }
-
-            var values = new object[parameters.Length];
-            for (var i = 0; i < parameters.Length; i++)
-            {
-                var parameter = parameters[i];
-                if (i >= words.Length)
-                {
-                    if (!parameter.HasDefaultValue)
-                    {
-                        Debug.LogError($"DialogueRunner: {text} lacks the argument '{parameter.Name}'; skipped.");
-                        return null;
-                    }
-                    values[i] = parameter.DefaultValue;
-                    continue;
-                }
-
-                var type = parameter.ParameterType;
-                try
-                {
-                    values[i] = type == typeof(string) ? words[i]
-                        : type == typeof(bool) ? bool.Parse(words[i])
-                        : type.IsEnum ? Enum.Parse(type, words[i], true)
-                        : type == typeof(GameObject) ? GameObject.Find(words[i])
-                        : Convert.ChangeType(words[i], type, CultureInfo.InvariantCulture);
-                }
-                catch (Exception exception) when (exception is FormatException || exception is InvalidCastException
-                    || exception is OverflowException || exception is ArgumentException)
-                {
-                    Debug.LogError($"DialogueRunner: {text}: '{words[i]}' is not a {type.Name}; skipped.");
-                    return null;
-                }
-            }
-            return values;
         }
     }
 }

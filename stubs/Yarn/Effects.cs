@@ -24,8 +24,6 @@ namespace Yarn.Unity
             /// <summary>True after Interrupt, until the next Start.</summary>
             public bool WasInterrupted => state == State.Interrupted;
 
-            /// <summary>True while the effect runs and has not been interrupted.</summary>
-            public bool CanInterrupt => state == State.Running;
 
             public void Start()
             {

@@ -1,6 +1,5 @@
 // Stand-in for Yarn Spinner for Unity: YarnProject, the asset holding .yarn scripts, with a parser for the plain subset DialogueRunner runs.
 using System.Collections.Generic;
-using System.Text;
 using System.Text.RegularExpressions;
 using UnityEngine;
 
@@ -71,7 +70,7 @@ namespace Yarn.Unity
         public List<YarnStatement> Body;
     }
 
-    /// <summary>Any <c>&lt;&lt;...&gt;&gt;</c>: the words inside, quotes grouping words with spaces.</summary>
+    /// <summary>Any <c>&lt;&lt;...&gt;&gt;</c>: the words inside.</summary>
     internal sealed class YarnCommand : YarnStatement
     {
         public string[] Tokens;
@@ -79,7 +78,6 @@ namespace Yarn.Unity
 
     internal static class YarnParser
     {
-        private static readonly Regex TrailingHashtags = new Regex(@"(\s+#[^\s#]+)+\s*$");
         private static readonly Regex OptionCondition = new Regex(@"^(.*?)\s*<<\s*if\s+(.*?)\s*>>\s*$");
 
         private readonly struct SourceLine
@@ -207,7 +205,6 @@ namespace Yarn.Unity
 
         private static YarnOption ParseOption(string text)
         {
-            text = TrailingHashtags.Replace(text, "");
             string condition = null;
             var match = OptionCondition.Match(text);
             if (match.Success)
@@ -221,7 +218,6 @@ namespace Yarn.Unity
         /// <summary>Splits "Name: text" at the first ": "; a line without one has no character.</summary>
         private static YarnLine ParseLine(string text)
         {
-            text = TrailingHashtags.Replace(text, "").Trim();
             var colon = text.IndexOf(": ");
             return new YarnLine
             {
@@ -231,41 +227,7 @@ namespace Yarn.Unity
             };
         }
 
-        /// <summary>Words separated by whitespace; double quotes group words and are removed.</summary>
-        private static string[] Tokenize(string text)
-        {
-            var tokens = new List<string>();
-            var current = new StringBuilder();
-            var quoted = false;
-            var hasToken = false;
-            foreach (var c in text)
-            {
-                if (c == '"')
-                {
-                    quoted = !quoted;
-                    hasToken = true;
-                }
-                else if (char.IsWhiteSpace(c) && !quoted)
-                {
-                    if (hasToken)
-                    {
-                        tokens.Add(current.ToString());
-                        current.Clear();
-                        hasToken = false;
-                    }
-                }
-                else
-                {
-                    current.Append(c);
-                    hasToken = true;
-                }
-            }
-            if (hasToken)
-            {
-                tokens.Add(current.ToString());
-            }
-            return tokens.ToArray();
-        }
+        private static string[] Tokenize(string text) => text.Split(new[] { ' ' }, System.StringSplitOptions.RemoveEmptyEntries);
 
         /// <summary>Cuts a "//" comment that starts the line or follows whitespace.</summary>
         private static string StripComment(string line)
