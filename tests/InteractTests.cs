@@ -54,9 +54,10 @@ public class InteractTests : GameTest
     {
         Assert.Contains("SFX_SpellWrongUse plays", Run("goto IceWall", "press Interact"));
         Assert.NotNull(GameObject.Find("IceWall"));
+        Assert.NotNull(Prompt);
 
         Game.SpellInventoryManager.ChangeEquippedSpell(World.Fire);
-        Assert.Contains("SFX_RightSpellUsed_01 plays", Run("goto Spawn", "goto IceWall", "press Interact"));
+        Assert.Contains("SFX_RightSpellUsed_01 plays", Run("press Interact"));
         Assert.Null(GameObject.Find("IceWall"));
     }
 

@@ -41,9 +41,7 @@ public class MenuTests : GameTest
         Assert.Contains("ActiveQuests/QuestSlot(Clone)/Title: \"The Lost Scroll\"", active);
         Assert.Contains("Bring the scroll back to the well.\n1. Go to the old well\"", active);
 
-        Run("press DisplayQuest", "goto Well");
-        World.LostScroll.ConcludedLastObjective = true;
-        World.LostScroll.ProgressQuest();
+        Assert.Contains("SFX_QuestCompleted_01 plays", Run("press DisplayQuest", "goto Well"));
         Run("press DisplayQuest", "click TabButton(Clone)#2");
         string finished = Run("show");
         Assert.Contains("FinishedQuests/QuestSlot(Clone)/Title: \"The Lost Scroll\"", finished);

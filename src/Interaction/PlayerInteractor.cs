@@ -43,11 +43,13 @@ namespace Gameplay.Interaction
                 return;
             }
 
+            // Only an interaction that can happen destroys the object, so that is asked before it runs.
+            bool getsDestroyed = focusedInteractable.IsInteractable() && focusedInteractable is InteractableBase { GetsDestroyed: true };
             focusedInteractable.OnInteract(this);
 
             // The destroy is deferred to the end of the frame, so the focus is released now: the
             // pooled prompt goes back to its pool before its parent is destroyed.
-            if (focusedInteractable is InteractableBase { GetsDestroyed: true })
+            if (getsDestroyed)
             {
                 ReleaseFocus();
             }

@@ -19,6 +19,8 @@ namespace Gameplay.Interactables
             }
             // Assigns the shared asset, not a copy. The trigger is then destroyed, so assignment
             // happens once per scene load.
+            // No dialogue evaluates a quest handed out here, so its last objective is concluded now.
+            quest.ConcludedLastObjective = true;
             MonoBehaviourSingleton<QuestEventSystem>.Instance.OnQuestAssign(quest);
             Destroy(gameObject);
         }

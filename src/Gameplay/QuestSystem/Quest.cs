@@ -58,8 +58,8 @@ namespace Gameplay.QuestSystem
         public QuestObjective CurrentQuestObjective { get; private set; }
 
         /// <summary>
-        /// Set only by the evaluate_quest dialogue command. Without it the quest cannot finish even
-        /// when every objective is completed.
+        /// Set by the evaluate_quest dialogue command, or by the quest pickup that hands the quest out.
+        /// Without it the quest cannot finish even when every objective is completed.
         /// </summary>
         public bool ConcludedLastObjective { get; set; }
         /// <summary>
