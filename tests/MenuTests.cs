@@ -78,9 +78,14 @@ public class MenuTests : GameTest
         Assert.Contains("Rule set: Gameplay", Run("press DisplaySettings", "show"));
         Assert.Contains("Rule set: Gameplay", Run("press DisplaySettings", "press UIClose", "show"));
 
-        Run("goto Herb", "press Interact", "press DisplaySettings", "click Exit");
-        Assert.Contains("Scenes: MainMenu, Persistent (active)", Run("wait 3", "show"));
-        Run("submit Start", "wait 3");
+        Run("goto Herb", "press Interact", "goto Chest", "press DisplaySettings", "click Exit");
+        string menu = Run("wait 3", "show");
+        Assert.Contains("Scenes: MainMenu, Persistent (active)", menu);
+        Assert.Contains("Selected: Start", menu);
+        string newGame = Run("submit", "wait 3", "press Interact", "press DisplaySettings");
         Assert.Empty(Game.ItemInventoryManager.ItemsCopy);
+        Assert.Single(newGame.Split('\n'), l => l.Contains("SFX_OpenMenu_01"));
+        Assert.DoesNotContain("SFX_CloseMenu_01", newGame);
+        Assert.DoesNotContain("Exception", newGame);
     }
 }

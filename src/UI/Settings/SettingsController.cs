@@ -78,6 +78,8 @@ namespace UI.Settings
         /// </summary>
         private async void ExitGame()
         {
+            // The left level's input delegates go with it.
+            MonoBehaviourSingleton<GameStateManager>.Instance.PlayerInputManager.ClearAllEvents();
             await ScriptableObjectSingleton<SceneLoadingService>.Instance.LoadMainMenuScene();
             await ScriptableObjectSingleton<SceneLoadingService>.Instance.UnloadPersistentScene();
             await ScriptableObjectSingleton<SceneLoadingService>.Instance.LoadPersistentSceneAdditive();
