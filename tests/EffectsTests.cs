@@ -1,5 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
+using System.Text.RegularExpressions;
 using Cinemachine;
 using Services;
 using SoundSystem;
@@ -26,6 +28,22 @@ public class EffectsTests : GameTest
         Assert.Contains("Could not find and play sound Nope", Log.ToString());
         AudioSource waterfall = Find("Waterfall").GetComponent<AudioSource>();
         Assert.True(waterfall.isPlaying && waterfall.clip.name == "Amb_Waterfall" && waterfall.outputAudioMixerGroup.name == "Ambience");
+    }
+
+    [Fact]
+    public void AVoiceWithARandomPitchStaysInTheRangeOfItsPitchData()
+    {
+        Random.InitState(5);
+        Sound voice = (Sound)typeof(AnimaleseTranslator).GetField("animaleseResource", BindingFlags.NonPublic | BindingFlags.Instance)
+            .GetValue(Object.FindObjectOfType<AnimaleseTranslator>());
+        voice.RandomizePitch = World.Elder.PitchData.RandomizePitch = true;
+        World.Elder.PitchData.MinPitch = 0.5f;
+        World.Elder.PitchData.MaxPitch = 0.7f;
+
+        List<float> pitches = Regex.Matches(Run("goto Elder", "press Interact", "wait 1"), @"on Speech at volume 1, pitch ([\d.]+)")
+            .Select(m => float.Parse(m.Groups[1].Value, System.Globalization.CultureInfo.InvariantCulture)).ToList();
+        Assert.True(pitches.Count > 3 && pitches.Distinct().Count() > 1);
+        Assert.All(pitches, pitch => Assert.InRange(pitch, 0.5f, 0.7f));
     }
 
     [Fact]
@@ -116,6 +134,7 @@ public class EffectsTests : GameTest
     [Fact]
     public void StarsFlickerAndSpellPickupsAndTheProceedIndicatorBob()
     {
+        Run("goto Chest", "press Interact");
         Transform star = Find("Herb").Find("Star");
         Transform spell = Find("FireSpell");
         List<(float, float, float)> samples = new List<(float, float, float)>();

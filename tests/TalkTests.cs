@@ -33,7 +33,7 @@ public class TalkTests : GameTest
         Assert.Equal(StateType.Talk, Elder.State);
         Assert.True(Vector3.Dot(Elder.transform.forward, Vector3.right) > 0.99f);
         Assert.Contains("DialogueText: \"Welcom\"", Run("show"));
-        Assert.Contains("[Audio] SFX_W plays on Speech", Log.ToString());
+        Assert.Contains("[Audio] SFX_W plays on Speech at volume 1, pitch 1.2", Log.ToString());
 
         string skipped = Run("press Proceed", "wait 0.2", "show");
         Assert.Contains("DialogueText: \"Welcome, traveller. The old mill has gone quiet.\"", skipped);

@@ -159,6 +159,7 @@ namespace SoundSystem
             // The clip is swapped on the sound's one source, replacing whatever it played last.
             refSound.AudioSource.clip = refSound.AudioClips.Find((AudioClip a) => a.name == audioId);
 
+            refSound.AudioSource.pitch = refSound.Pitch;
             //randomize pitch before playing
             if (refSound.RandomizePitch) refSound.AudioSource.pitch = Random.Range(refSound.MinPitch, refSound.MaxPitch);
             refSound.AudioSource.Play();

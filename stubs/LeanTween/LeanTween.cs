@@ -1,4 +1,4 @@
-// Stand-in for LeanTween: the static tween API (moveY, alpha, rotateZ, scale, cancel, reset) and the hidden runner that advances tweens each frame.
+// Stand-in for LeanTween: the static tween API (moveY, alpha, rotateZ, scale, cancel) and the hidden runner that advances tweens each frame.
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
@@ -90,12 +90,6 @@ public static class LeanTween
         {
             cancel(rectTransform.gameObject);
         }
-    }
-
-    /// <summary>Stops every tween.</summary>
-    public static void reset()
-    {
-        tweens.Clear();
     }
 
     private static LTDescr Add(LTDescr tween)

@@ -61,13 +61,12 @@ namespace Utils.Tween
         }
 
         /// <summary>
-        /// LeanTween.reset cancels every tween in the game, not only this star's. The loop exits
-        /// only after its current wait ends.
+        /// Cancels this star's tweens only. The loop exits only after its current wait ends.
         /// </summary>
         public void StopTween()
         {
             isRunning = false;
-            LeanTween.reset();
+            LeanTween.cancel(sprite.gameObject);
         }
     }
 }
