@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using App;
+using Gameplay.Collectable;
 using UnityEngine;
 using Utility;
 
@@ -24,6 +25,8 @@ public abstract class GameTest : IDisposable
     }
 
     protected static GameStateManager Game => MonoBehaviourSingleton<GameStateManager>.Instance;
+
+    protected static int Count(Item item) => Game.ItemInventoryManager.TryGetItemCount(item, out int count) ? count : 0;
 
     protected void StartGame() => Run("submit", "wait 3");
 

@@ -9,7 +9,6 @@ public class InteractTests : GameTest
 {
     public InteractTests() => StartGame();
 
-    private static int Count(Item item) => Game.ItemInventoryManager.TryGetItemCount(item, out int count) ? count : 0;
     private static GameObject Prompt => GameObject.Find("InteractionPrompt(Clone)");
 
     [Fact]

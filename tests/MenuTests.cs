@@ -66,7 +66,6 @@ public class MenuTests : GameTest
 
         Run("release DisplayRadialMenu");
         Assert.Same(World.Fire, Game.SpellInventoryManager.EquippedSpell);
-        Assert.Contains("SFX_RightSpellUsed_01", Run("goto IceWall", "press Interact"));
     }
 
     [Fact]

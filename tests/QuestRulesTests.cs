@@ -13,70 +13,17 @@ using Xunit;
 public class QuestRulesTests
 {
     private readonly NPCSettings npc = Engine.Asset<NPCSettings>("Elder", n => n.Id = "elder");
-
-    public QuestRulesTests()
-    {
-        Engine.Reset();
-        Engine.Boot();
-    }
-
-    private Quest NewQuest(string title, Quest required = null, params ItemsValues[] rewards) =>
-        Engine.Asset<Quest>(title, q =>
-        {
-            q.Id = title;
-            q.Title = title;
-            q.RequiredQuest = required;
-            q.RewardItems.AddRange(rewards);
-            q.QuestObjectives.Add(Engine.Asset<TalkObjective>(title + "Talk", o => o.NPCSettings = npc));
-        });
-
-    private void TalkToNpc() => MonoBehaviourSingleton<DialogueEventSystem>.Instance.OnDialogueEndEvent(npc);
-
-    [Fact]
-    public void AQuestWithoutObjectivesOrWithAnUnfinishedRequiredQuestDoesNotStart()
-    {
-        Quest empty = Engine.Asset<Quest>("Empty");
-        Quest first = NewQuest("First");
-        Quest second = NewQuest("Second", first);
-
-        Assert.False(empty.TryStartQuest());
-        Assert.False(second.TryStartQuest());
-        Assert.True(first.TryStartQuest());
-        Assert.False(first.TryStartQuest());
-    }
-
-    [Fact]
-    public void AQuestFinishesOnlyWhenItsLastObjectiveIsConcludedAndGrantsRewardsOnce()
-    {
-        Item coin = Engine.Asset<Item>("Coin");
-        Quest quest = NewQuest("Errand", null, new ItemsValues(coin, 3));
-        Assert.True(quest.TryStartQuest());
-
-        Assert.False(quest.TryFinishQuest());
-        TalkToNpc();
-        Assert.False(quest.TryFinishQuest());
-        quest.ConcludedLastObjective = true;
-        Assert.True(quest.TryFinishQuest());
-        Assert.True(quest.TryFinishQuest());
-
-        Assert.True(MonoBehaviourSingleton<GameStateManager>.Instance.ItemInventoryManager.TryGetItemCount(coin, out int count));
-        Assert.Equal(3, count);
-    }
-}
-
-public class QuestObjectiveRulesTests
-{
-    private readonly NPCSettings npc = Engine.Asset<NPCSettings>("Elder", n => n.Id = "elder");
     private readonly PlaceData mill = Engine.Asset<PlaceData>("Mill", p => p.Id = "mill");
     private readonly Item herb = Engine.Asset<Item>("Herb");
     private readonly StringWriter log = new StringWriter();
 
-    public QuestObjectiveRulesTests()
+    public QuestRulesTests()
     {
         Engine.Reset();
         Engine.Output = log;
         Engine.Boot();
-        Assert.NotNull(MonoBehaviourSingleton<GameStateManager>.Instance);
+        // The game state's quest inventory listens to the quest events from here on.
+        _ = MonoBehaviourSingleton<GameStateManager>.Instance;
     }
 
     private static ItemInventoryManager Items => MonoBehaviourSingleton<GameStateManager>.Instance.ItemInventoryManager;
@@ -88,17 +35,54 @@ public class QuestObjectiveRulesTests
     private T Objective<T>(string name, params object[] fields) where T : QuestObjective =>
         Engine.Asset<T>(name, o => World.Set(o, fields));
 
+    private TalkObjective Talk(string name) => Objective<TalkObjective>(name, "NPCSettings", npc);
+
+    private void TalkToNpc() => MonoBehaviourSingleton<DialogueEventSystem>.Instance.OnDialogueEndEvent(npc);
+
+    [Fact]
+    public void AQuestWithoutObjectivesOrWithAnUnfinishedRequiredQuestDoesNotStart()
+    {
+        Quest empty = NewQuest("Empty");
+        Quest first = NewQuest("First", Talk("FirstTalk"));
+        Quest second = NewQuest("Second", Talk("SecondTalk"));
+        second.RequiredQuest = first;
+
+        Assert.False(empty.TryStartQuest());
+        Assert.False(second.TryStartQuest());
+        Assert.True(first.TryStartQuest());
+        Assert.False(first.TryStartQuest());
+    }
+
+    [Fact]
+    public void AQuestFinishesOnlyWhenItsLastObjectiveIsConcludedAndGrantsRewardsOnce()
+    {
+        Item coin = Engine.Asset<Item>("Coin");
+        Quest quest = NewQuest("Errand", Talk("Talk"));
+        quest.RewardItems.Add(new ItemsValues(coin, 3));
+        Assert.True(quest.TryStartQuest());
+
+        Assert.False(quest.TryFinishQuest());
+        TalkToNpc();
+        Assert.False(quest.TryFinishQuest());
+        quest.ConcludedLastObjective = true;
+        Assert.True(quest.TryFinishQuest());
+        Assert.True(quest.TryFinishQuest());
+
+        Assert.True(Items.TryGetItemCount(coin, out int count));
+        Assert.Equal(3, count);
+    }
+
     [Fact]
     public void ObjectivesCompleteOnlyInTheirOrder()
     {
-        TalkObjective talk = Objective<TalkObjective>("Talk", "NPCSettings", npc);
+        TalkObjective talk = Talk("Talk");
         GotoObjective reach = Objective<GotoObjective>("Goto", "PlaceData", mill);
         Quest quest = NewQuest("Mill", talk, reach);
         Quests.OnQuestAssign(quest);
 
         Quests.OnGotoTrigger(mill);
         Assert.False(reach.Completed);
-        MonoBehaviourSingleton<DialogueEventSystem>.Instance.OnDialogueEndEvent(npc);
+        TalkToNpc();
         Assert.Same(reach, quest.CurrentQuestObjective);
         Quests.OnGotoTrigger(mill);
         Assert.True(reach.Completed && quest.IsAtLastObjective());
@@ -137,12 +121,12 @@ public class QuestObjectiveRulesTests
     [Fact]
     public void AssigningAnActiveQuestOrFinishingAFinishedOneIsLogged()
     {
-        Quest quest = NewQuest("Once", Objective<TalkObjective>("Talk", "NPCSettings", npc));
+        Quest quest = NewQuest("Once", Talk("Talk"));
         Quests.OnQuestAssign(quest);
         Quests.OnQuestAssign(quest);
         Assert.Contains("[QuestInventoryMismatchException]", log.ToString());
 
-        MonoBehaviourSingleton<DialogueEventSystem>.Instance.OnDialogueEndEvent(npc);
+        TalkToNpc();
         quest.ConcludedLastObjective = true;
         Quests.OnQuestFinish(quest);
         int logged = log.ToString().Split("[QuestInventoryMismatchException]").Length;

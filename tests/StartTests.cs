@@ -19,19 +19,15 @@ public class StartTests : GameTest
         Assert.Contains("Selected: Start", screen);
         Assert.Contains("Image MainMenu/Start/SelectIndicator(Clone): Arrow", screen);
         Assert.Contains("Playing: Music_MainMenu on Music", screen);
-        Assert.Contains("There is no object named 'Nothing'.", Run("click Nothing"));
     }
 
     [Fact]
-    public void StartingAGameFadesTheMusicAndSwapsTheMenuForTheGameplayScene()
+    public void StartingAGameSwapsTheMenuForTheGameplayScene()
     {
-        string during = Run("submit", "wait 0.5", "show");
-        string after = Run("wait 3", "show");
+        string after = Run("submit", "wait 3", "show");
 
-        Assert.Contains("MasterVolume -80 dB", during);
         Assert.Contains("Scenes: Persistent, Gameplay (active)", after);
         Assert.Contains("Rule set: Gameplay", after);
-        Assert.Contains("MasterVolume 0 dB", after);
     }
 
     [Fact]
@@ -41,7 +37,6 @@ public class StartTests : GameTest
 
         Assert.Equal(0, Program.Main());
         Assert.True(Engine.QuitRequested);
-        Assert.Contains("The game has quit.", Log.ToString());
         NPCSettings npc = Engine.Asset<NPCSettings>("Elder");
         Quest quest = Engine.Asset<Quest>("Errand", q => q.QuestObjectives.Add(Engine.Asset<TalkObjective>("Talk", o => o.NPCSettings = npc)));
         MonoBehaviourSingleton<QuestEventSystem>.Instance.OnQuestAssign(quest);

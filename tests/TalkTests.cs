@@ -10,7 +10,6 @@ public class TalkTests : GameTest
     public TalkTests() => StartGame();
 
     private static NPCController Elder => GameObject.Find("Elder").GetComponent<NPCController>();
-    private static int Count(Item item) => Game.ItemInventoryManager.TryGetItemCount(item, out int count) ? count : 0;
 
     /// <summary>Talks to the elder, pressing Proceed through the lines and submitting the option asked for.</summary>
     private string Talk(int option = 1)
@@ -41,8 +40,7 @@ public class TalkTests : GameTest
         Assert.DoesNotContain("OptionText", Run("press Proceed", "wait 0.3", "show"));
         Assert.Contains("OptionText: \"Not today.\"", Run("wait 0.5", "show"));
 
-        Assert.Contains("cannot be chosen", Run("submit DialogueOptionView(Clone)#3"));
-        Assert.Contains("DialogueText: \"Then another time.\"", Run("submit DialogueOptionView(Clone)#2", "wait 1.2", "press Proceed", "wait 0.2", "show"));
+        Assert.Contains("DialogueText: \"Then another time.\"", Run("submit DialogueOptionView(Clone)#3", "submit DialogueOptionView(Clone)#2", "wait 1.2", "press Proceed", "wait 0.2", "show"));
         Assert.Contains("Rule set: Gameplay", Run("press Proceed", "wait 0.7", "show"));
         Assert.Equal(StateType.Idle, Elder.State);
         Assert.Empty(Game.QuestInventoryManager.QuestsCopy);

@@ -16,13 +16,11 @@ namespace Utility
         public event FinishedHandler Finished;
 
         private readonly IEnumerator coroutine;
-        private bool running;
         private bool stopped;
 
         public Task(IEnumerator coroutine)
         {
             this.coroutine = coroutine;
-            running = true;
             MonoBehaviourSingleton<TaskManager>.Instance.StartCoroutine(CallWrapper());
         }
 
@@ -32,21 +30,13 @@ namespace Utility
         public void Stop()
         {
             stopped = true;
-            running = false;
         }
 
         private IEnumerator CallWrapper()
         {
-            while (running)
+            while (!stopped && coroutine.MoveNext())
             {
-                if (coroutine.MoveNext())
-                {
-                    yield return coroutine.Current;
-                }
-                else
-                {
-                    running = false;
-                }
+                yield return coroutine.Current;
             }
 
             Finished?.Invoke(stopped);

@@ -13,7 +13,7 @@ namespace Gameplay.Character.Player.Input
     {
         protected List<InputActionSet> InputEvents = new List<InputActionSet>();
 
-        protected virtual void Start()
+        private void Start()
         {
             InitializeEvents();
         }
