@@ -10,9 +10,8 @@ using UnityEngine.Events;
 namespace Yarn.Unity
 {
     /// <summary>
-    /// Runs a plain subset of Yarn: lines, option groups with indented bodies and <c>&lt;&lt;if&gt;&gt;</c>
-    /// conditions, <c>jump</c>, <c>set $var to true|false</c>, and
-    /// <c>&lt;&lt;command ObjectName&gt;&gt;</c> calling a [YarnCommand] method on that object.
+    /// Runs a plain subset of Yarn: lines, option groups with indented bodies and <c>&lt;&lt;if $var&gt;&gt;</c>
+    /// conditions, and <c>&lt;&lt;command ObjectName&gt;&gt;</c> calling a [YarnCommand] method on that object.
     /// </summary>
     public class DialogueRunner : MonoBehaviour
     {
@@ -25,9 +24,6 @@ namespace Yarn.Unity
 
         /// <summary>Invoked after every view got DialogueComplete.</summary>
         public UnityEvent onDialogueComplete = new UnityEvent();
-
-        /// <summary>Yarn variables; unset ones read false. They live as long as the runner.</summary>
-        private readonly Dictionary<string, bool> variables = new Dictionary<string, bool>();
 
         public bool IsDialogueRunning { get; private set; }
 
@@ -61,7 +57,7 @@ namespace Yarn.Unity
             }
 
             IsDialogueRunning = true;
-            StartCoroutine(Run(yarnProject, node));
+            StartCoroutine(Run(node));
         }
 
         /// <summary>The engine stops the coroutine of a disabled runner, so that dialogue is over.</summary>
@@ -81,7 +77,7 @@ namespace Yarn.Unity
             }
         }
 
-        private IEnumerator Run(YarnProject project, YarnNode start)
+        private IEnumerator Run(YarnNode start)
         {
             // Blocks being run, innermost (an option body) on top.
             var frames = new Stack<Frame>();
@@ -160,25 +156,7 @@ namespace Yarn.Unity
                 }
                 else if (statement is YarnCommand command)
                 {
-                    var tokens = command.Tokens;
-                    if (tokens[0] == "jump")
-                    {
-                        if (tokens.Length < 2 || !project.TryGetNode(tokens[1], out var target))
-                        {
-                            Debug.LogError($"DialogueRunner: <<{string.Join(" ", tokens)}>> names no node; the dialogue ends.");
-                            break;
-                        }
-                        frames.Clear();
-                        frames.Push(new Frame(target.Body));
-                    }
-                    else if (tokens[0] == "set")
-                    {
-                        SetVariable(tokens);
-                    }
-                    else
-                    {
-                        Dispatch(tokens);
-                    }
+                    Dispatch(command.Tokens);
                 }
             }
 
@@ -207,47 +185,20 @@ namespace Yarn.Unity
             return view != null && view.gameObject.activeInHierarchy;
         }
 
-        /// <summary>Evaluates true, false, $var or !$var; no condition means true.</summary>
-        private bool Evaluate(string condition)
+        /// <summary>
+        /// Evaluates $var, which is false since nothing sets a variable; no condition means true.
+        /// </summary>
+        private static bool Evaluate(string condition)
         {
             if (condition == null)
             {
                 return true;
             }
-            var expression = condition.Trim();
-            var negate = expression.StartsWith("!");
-            if (negate)
-            {
-                expression = expression.Substring(1).Trim();
-            }
-
-            bool value;
-            if (expression == "true" || expression == "false")
-            {
-                value = expression == "true";
-            }
-            else if (expression.StartsWith("$"))
-            {
-                variables.TryGetValue(expression, out value);
-            }
-            else
+            if (!condition.Trim().StartsWith("$"))
             {
                 Debug.LogError($"DialogueRunner: cannot evaluate '{condition}'; the option is unavailable.");
-                return false;
             }
-            return negate ? !value : value;
-        }
-
-        /// <summary>set $var to true|false (or "=" for "to").</summary>
-        private void SetVariable(string[] tokens)
-        {
-            if (tokens.Length == 4 && tokens[1].StartsWith("$") && (tokens[2] == "to" || tokens[2] == "=")
-                && bool.TryParse(tokens[3], out var value))
-            {
-                variables[tokens[1]] = value;
-                return;
-            }
-            Debug.LogError($"DialogueRunner: <<{string.Join(" ", tokens)}>> is not 'set $var to true|false'; skipped.");
+            return false;
         }
 
         /// <summary>
