@@ -54,8 +54,6 @@ namespace Yarn.Unity
     /// <summary>A line as the views get it.</summary>
     public class LocalizedLine
     {
-        /// <summary>The speaker written before the first ": ", or null.</summary>
-        public string CharacterName;
         /// <summary>The whole line, character name included.</summary>
         public MarkupParseResult Text;
         public MarkupParseResult TextWithoutCharacterName;

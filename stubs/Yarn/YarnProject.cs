@@ -30,7 +30,6 @@ namespace Yarn.Unity
 
     internal sealed class YarnNode
     {
-        public string Title;
         public List<YarnStatement> Body;
     }
 
@@ -41,7 +40,6 @@ namespace Yarn.Unity
     /// <summary>A line of dialogue, with the character name split off.</summary>
     internal sealed class YarnLine : YarnStatement
     {
-        public string CharacterName;
         public string Text;
         public string TextWithoutCharacterName;
 
@@ -49,7 +47,6 @@ namespace Yarn.Unity
         {
             return new LocalizedLine
             {
-                CharacterName = CharacterName,
                 Text = new MarkupParseResult(Text),
                 TextWithoutCharacterName = new MarkupParseResult(TextWithoutCharacterName),
             };
@@ -158,7 +155,7 @@ namespace Yarn.Unity
             }
 
             var index = 0;
-            nodes[title] = new YarnNode { Title = title, Body = ParseBlock(body, ref index, -1) };
+            nodes[title] = new YarnNode { Body = ParseBlock(body, ref index, -1) };
         }
 
         /// <summary>
@@ -221,7 +218,6 @@ namespace Yarn.Unity
             var colon = text.IndexOf(": ");
             return new YarnLine
             {
-                CharacterName = colon > 0 ? text.Substring(0, colon).Trim() : null,
                 Text = text,
                 TextWithoutCharacterName = colon > 0 ? text.Substring(colon + 2).TrimStart() : text,
             };
