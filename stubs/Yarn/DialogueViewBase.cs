@@ -8,29 +8,19 @@ namespace Yarn.Unity
     /// A view of the dialogue. The runner sets <see cref="requestInterrupt"/> before each line;
     /// calling it makes the runner move on without waiting for the views to finish the line.
     /// </summary>
-    public class DialogueViewBase : MonoBehaviour
+    public abstract class DialogueViewBase : MonoBehaviour
     {
         public Action requestInterrupt;
 
-        /// <summary>Shows a line; the default view finishes it at once.</summary>
-        public virtual void RunLine(LocalizedLine dialogueLine, Action onDialogueLineFinished)
-        {
-            onDialogueLineFinished();
-        }
+        /// <summary>Shows a line; the view calls <paramref name="onDialogueLineFinished"/> when it is done.</summary>
+        public abstract void RunLine(LocalizedLine dialogueLine, Action onDialogueLineFinished);
 
-        /// <summary>
-        /// Offers options; <paramref name="onOptionSelected"/> takes the chosen DialogueOptionID.
-        /// The default view leaves the choice to the views that show options.
-        /// </summary>
-        public virtual void RunOptions(DialogueOption[] dialogueOptions, Action<int> onOptionSelected)
-        {
-            // Nothing to show: another view reports the selection.
-        }
+        /// <summary>Offers options; <paramref name="onOptionSelected"/> takes the chosen DialogueOptionID.</summary>
+        public abstract void RunOptions(DialogueOption[] dialogueOptions, Action<int> onOptionSelected);
 
-        /// <summary>The user wants to go on; the default view asks the runner to end the line.</summary>
+        /// <summary>The user wants to go on; the default view does nothing.</summary>
         public virtual void UserRequestedViewAdvancement()
         {
-            requestInterrupt?.Invoke();
         }
 
         /// <summary>Called on every view when the dialogue ends.</summary>
