@@ -49,12 +49,9 @@ namespace Yarn.Unity
         /// Moves the alpha from <paramref name="from"/> to <paramref name="to"/> over fadeTime
         /// seconds, one step per frame, and ends exactly at <paramref name="to"/>. A fade out stops
         /// input at once; at the end the group takes input only when fully shown (to &gt;= 1).
-        /// An interruption leaves alpha and input where they are.
         /// </summary>
-        public static IEnumerator FadeAlpha(CanvasGroup canvasGroup, float from, float to, float fadeTime,
-            CoroutineInterruptToken stopToken = null)
+        public static IEnumerator FadeAlpha(CanvasGroup canvasGroup, float from, float to, float fadeTime)
         {
-            stopToken?.Start();
             canvasGroup.alpha = from;
             if (to < from)
             {
@@ -66,7 +63,7 @@ namespace Yarn.Unity
             while (elapsed < fadeTime)
             {
                 yield return null;
-                if ((stopToken?.WasInterrupted ?? false) || canvasGroup == null)
+                if (canvasGroup == null)
                 {
                     yield break;
                 }
@@ -77,7 +74,6 @@ namespace Yarn.Unity
             canvasGroup.alpha = to;
             canvasGroup.interactable = to >= 1f;
             canvasGroup.blocksRaycasts = to >= 1f;
-            stopToken?.Complete();
         }
     }
 }
