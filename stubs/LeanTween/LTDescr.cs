@@ -22,8 +22,6 @@ public class LTDescr
     private readonly Action<float> apply;
     private LeanTweenType ease = LeanTweenType.linear;
     private bool pingPong;
-    /// <summary>Round trips still to run; negative runs forever.</summary>
-    private int roundTripsLeft;
     private bool goingBack;
     private float passed;
 
@@ -36,13 +34,12 @@ public class LTDescr
     }
 
     /// <summary>
-    /// Goes to the target and back to the start, <paramref name="loops"/> times (at least once);
-    /// -1 (any negative) forever.
+    /// Goes to the target and back to the start forever; <paramref name="loops"/> is -1, a finite
+    /// count is not supported.
     /// </summary>
     public LTDescr setLoopPingPong(int loops)
     {
         pingPong = true;
-        roundTripsLeft = loops < 0 ? -1 : Math.Max(1, loops);
         return this;
     }
 
@@ -66,11 +63,6 @@ public class LTDescr
         {
             return false;
         }
-        if (time <= 0f)
-        {
-            Apply(pingPong ? 0f : 1f);
-            return false;
-        }
 
         passed += deltaTime;
         while (passed >= time)
@@ -82,11 +74,6 @@ public class LTDescr
             }
             passed -= time;
             goingBack = !goingBack;
-            if (!goingBack && roundTripsLeft > 0 && --roundTripsLeft == 0)
-            {
-                Apply(0f);
-                return false;
-            }
         }
         Apply(goingBack ? 1f - passed / time : passed / time);
         return true;
