@@ -13,6 +13,8 @@ namespace Cinemachine
         public int Priority = 10;
         /// <summary>When set, the Body stage places the camera relative to it.</summary>
         public Transform Follow;
+        /// <summary>World offset from Follow; the host sets it.</summary>
+        public Vector3 FollowOffset;
         /// <summary>When set, the Aim stage turns the camera to look at it.</summary>
         public Transform LookAt;
 
@@ -20,9 +22,6 @@ namespace Cinemachine
         internal static readonly List<CinemachineVirtualCameraBase> All = new List<CinemachineVirtualCameraBase>();
         private static int enableCount;
         internal int EnableOrder;
-
-        /// <summary>Offset from Follow used by the Body stage.</summary>
-        internal virtual Vector3 BodyOffset => Vector3.zero;
 
         private void Awake()
         {
@@ -59,7 +58,7 @@ namespace Cinemachine
 
             if (Follow != null)
             {
-                state.RawPosition = Follow.position + BodyOffset;
+                state.RawPosition = Follow.position + FollowOffset;
             }
             CallExtensions(extensions, CinemachineCore.Stage.Body, ref state, deltaTime);
 
@@ -92,9 +91,5 @@ namespace Cinemachine
     /// <summary>A virtual camera whose Body keeps <see cref="FollowOffset"/> from its Follow target.</summary>
     public class CinemachineVirtualCamera : CinemachineVirtualCameraBase
     {
-        /// <summary>World offset from Follow; the host sets it.</summary>
-        public Vector3 FollowOffset = new Vector3(0f, 10f, -10f);
-
-        internal override Vector3 BodyOffset => FollowOffset;
     }
 }
