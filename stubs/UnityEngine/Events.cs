@@ -1,4 +1,5 @@
-// Stand-in for UnityEngine.Events: UnityEvent with 0 to 2 arguments (runtime listeners).
+// Stand-in for UnityEngine.Events and UnityEngine.Serialization: UnityEvent with 0 to 2 arguments (runtime listeners)
+// and FormerlySerializedAs.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -48,7 +49,6 @@ namespace UnityEngine.Events
     public class UnityEvent<T0> : UnityEventBase
     {
         public void AddListener(UnityAction<T0> call) => Add(call);
-        public void RemoveListener(UnityAction<T0> call) => Remove(call);
         public void Invoke(T0 arg0) => Raise(arg0);
     }
 
@@ -56,7 +56,6 @@ namespace UnityEngine.Events
     public class UnityEvent<T0, T1> : UnityEventBase
     {
         public void AddListener(UnityAction<T0, T1> call) => Add(call);
-        public void RemoveListener(UnityAction<T0, T1> call) => Remove(call);
         public void Invoke(T0 arg0, T1 arg1) => Raise(arg0, arg1);
     }
 }
