@@ -39,11 +39,9 @@ namespace UnityEngine.UI
         [SerializeField] private bool interactableValue = true;
 
         public bool interactable { get => interactableValue; set => interactableValue = value; }
-        public bool IsInteractable() => interactableValue;
 
         protected virtual void Awake() { }
         protected virtual void OnEnable() { }
-        protected virtual void OnDisable() { }
 
         public virtual void Select() => EventSystem.current?.SetSelectedGameObject(gameObject);
         public virtual void OnSelect(BaseEventData eventData) { }
@@ -63,7 +61,7 @@ namespace UnityEngine.UI
 
         public void OnSubmit(BaseEventData eventData)
         {
-            if (IsActive() && IsInteractable())
+            if (IsActive() && interactable)
             {
                 onClick.Invoke();
             }
@@ -115,8 +113,7 @@ namespace UnityEngine.EventSystems
 
     public class BaseEventData
     {
-        public BaseEventData(EventSystem eventSystem) => currentInputModule = eventSystem;
-        public EventSystem currentInputModule { get; }
+        public BaseEventData(EventSystem eventSystem) { }
     }
 
     public class PointerEventData : BaseEventData
