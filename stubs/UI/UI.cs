@@ -75,9 +75,9 @@ namespace UnityEngine.UI
         [Serializable]
         public class SliderEvent : UnityEvent<float> { }
 
-        public float minValue = 0.0001f;
+        public float minValue;
         public float maxValue = 1f;
-        [SerializeField] private float valueField = 1f;
+        [SerializeField] private float valueField;
         public SliderEvent onValueChanged = new SliderEvent();
 
         /// <summary>A change is clamped to the range and reported to the listeners.</summary>
