@@ -9,8 +9,7 @@ namespace TMPro
     public enum TextAlignmentOptions
     {
         Left,
-        Center,
-        Right
+        Center
     }
 
     public class TMP_TextInfo
