@@ -1,5 +1,6 @@
-// Stand-in for Unity's audio: AudioSource prints what plays, on which mixer group, at which volume and pitch;
-// AudioClip is a named blank placeholder; AudioMixer keeps its exposed parameters. Nothing is heard.
+// Stand-in for Unity's audio and Unity.VisualScripting's colour-to-hex ToHexString: AudioSource prints what plays, on
+// which mixer group, at which volume and pitch; AudioClip is a named blank placeholder; AudioMixer keeps its exposed
+// parameters. Nothing is heard.
 using System;
 using System.Collections.Generic;
 using UnityEngine.Audio;
@@ -8,9 +9,7 @@ namespace UnityEngine
 {
     public enum AudioRolloffMode
     {
-        Logarithmic,
-        Linear,
-        Custom
+        Logarithmic
     }
 
     public class AudioClip : Object
