@@ -19,17 +19,14 @@ namespace Rewired
 
     public enum UpdateLoopType
     {
-        Update,
-        FixedUpdate,
-        OnGUI
+        Update
     }
 
     public enum ControllerType
     {
         Keyboard,
         Mouse,
-        Joystick,
-        Custom
+        Joystick
     }
 
     public struct InputActionEventData
@@ -37,8 +34,6 @@ namespace Rewired
         public delegate void InputActionEventDelegate(InputActionEventData data);
 
         public Player player { get; internal set; }
-        public string actionName { get; internal set; }
-        public InputActionEventType eventType { get; internal set; }
 
         public bool IsCurrentInputSource(ControllerType controllerType) => player.LastInputSource == controllerType;
     }
@@ -158,10 +153,10 @@ namespace Rewired
         public Vector2 GetAxis2D(string xAction, string yAction) => new Vector2(GetAxis(xAction), GetAxis(yAction));
 
         /// <summary>The host's device: a button held down or let go.</summary>
-        public void SetButton(string actionName, bool down, ControllerType source = ControllerType.Keyboard)
+        public void SetButton(string actionName, bool down)
         {
             values[actionName] = down ? 1f : 0f;
-            LastInputSource = source;
+            LastInputSource = ControllerType.Keyboard;
         }
 
         /// <summary>The host's device: a stick or the mouse moved along an axis action.</summary>
@@ -206,7 +201,7 @@ namespace Rewired
 
         private void Deliver(string actionName, InputActionEventType eventType)
         {
-            InputActionEventData data = new InputActionEventData { player = this, actionName = actionName, eventType = eventType };
+            InputActionEventData data = new InputActionEventData { player = this };
             foreach (Registration registration in registrations.ToList())
             {
                 if (registration.UpdateLoop == UpdateLoopType.Update && registration.EventType == eventType
@@ -233,25 +228,18 @@ namespace Rewired.Interfaces
     [AttributeUsage(AttributeTargets.Field)]
     public sealed class ActionIdAttribute : Attribute
     {
-        public ActionIdAttribute(string id) => Id = id;
-        public string Id { get; }
+        public ActionIdAttribute(string id) { }
     }
 }
 
 namespace Rewired.Utils.Interfaces
 {
     /// <summary>A controller template (only the marker the template interfaces need).</summary>
-    public interface IControllerTemplate
-    {
-        string name { get; }
-    }
+    public interface IControllerTemplate { }
 }
 
 namespace Rewired.Data.Mapping
 {
     /// <summary>An axis element of a controller template.</summary>
-    public interface IControllerTemplateAxis
-    {
-        float value { get; }
-    }
+    public interface IControllerTemplateAxis { }
 }
