@@ -39,11 +39,9 @@ namespace UnityEngine.UI
         [SerializeField] private bool interactableValue = true;
 
         public bool interactable { get => interactableValue; set => interactableValue = value; }
-        public bool IsInteractable() => interactableValue;
 
         protected virtual void Awake() { }
         protected virtual void OnEnable() { }
-        protected virtual void OnDisable() { }
 
         public virtual void Select() => EventSystem.current?.SetSelectedGameObject(gameObject);
         public virtual void OnSelect(BaseEventData eventData) { }
@@ -63,7 +61,7 @@ namespace UnityEngine.UI
 
         public void OnSubmit(BaseEventData eventData)
         {
-            if (IsActive() && IsInteractable())
+            if (IsActive() && interactable)
             {
                 onClick.Invoke();
             }
@@ -77,9 +75,9 @@ namespace UnityEngine.UI
         [Serializable]
         public class SliderEvent : UnityEvent<float> { }
 
-        public float minValue = 0.0001f;
+        public float minValue;
         public float maxValue = 1f;
-        [SerializeField] private float valueField = 1f;
+        [SerializeField] private float valueField;
         public SliderEvent onValueChanged = new SliderEvent();
 
         /// <summary>A change is clamped to the range and reported to the listeners.</summary>
@@ -115,8 +113,7 @@ namespace UnityEngine.EventSystems
 
     public class BaseEventData
     {
-        public BaseEventData(EventSystem eventSystem) => currentInputModule = eventSystem;
-        public EventSystem currentInputModule { get; }
+        public BaseEventData(EventSystem eventSystem) { }
     }
 
     public class PointerEventData : BaseEventData
