@@ -40,7 +40,7 @@ namespace UnityEngine
             (T)Serializer.Clone(original, parent, instantiateInWorldSpace);
 
         /// <summary>Deferred to the end of the frame.</summary>
-        public static void Destroy(Object obj, float t = 0f) => Engine.Destroy(obj);
+        public static void Destroy(Object obj) => Engine.Destroy(obj);
 
         public static void DontDestroyOnLoad(Object target)
         {
@@ -67,8 +67,6 @@ namespace UnityEngine
 
         public string tag = "Untagged";
 
-        public GameObject() : this("New Game Object") { }
-
         public GameObject(string name, params Type[] components)
         {
             this.name = name;
@@ -81,7 +79,6 @@ namespace UnityEngine
             }
         }
 
-        public GameObject gameObject => this;
         public Transform transform => (Transform)components[0];
         public bool activeSelf => activeSelfValue;
         public bool activeInHierarchy => activeSelfValue && !destroyed && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
@@ -199,15 +196,12 @@ namespace UnityEngine
         public GameObject gameObject { get => owner; internal set => owner = value; }
         public Transform transform => gameObject.transform;
         public override string name { get => gameObject != null ? gameObject.name : base.name; set => gameObject.name = value; }
-        public string tag { get => gameObject.tag; set => gameObject.tag = value; }
 
         public bool CompareTag(string other) => gameObject.CompareTag(other);
-        public Component GetComponent(Type type) => gameObject.GetComponent(type);
         public T GetComponent<T>() => gameObject.GetComponent<T>();
         public T[] GetComponents<T>() => gameObject.GetComponents<T>();
         public T GetComponentInParent<T>() => gameObject.GetComponentInParent<T>();
         public T[] GetComponentsInParent<T>() => gameObject.GetComponentsInParent<T>();
-        public void SendMessage(string methodName) => gameObject.SendMessage(methodName);
     }
 
     public class Behaviour : Component
@@ -251,25 +245,9 @@ namespace UnityEngine
             }
             return Engine.StartCoroutine(this, routine);
         }
-
-        public void StopCoroutine(Coroutine routine) => Engine.StopCoroutines(c => c == routine);
-        public void StopAllCoroutines() => Engine.StopCoroutines(c => c.owner == this);
     }
 
-    public class ScriptableObject : Object
-    {
-        /// <summary>Awake and OnEnable run at once, as for a new asset.</summary>
-        public static T CreateInstance<T>() where T : ScriptableObject => (T)CreateInstance(typeof(T));
-
-        public static ScriptableObject CreateInstance(Type type)
-        {
-            ScriptableObject asset = (ScriptableObject)Activator.CreateInstance(type, true);
-            asset.name = type.Name;
-            Serializer.FillDefaults(asset);
-            Engine.Load(asset);
-            return asset;
-        }
-    }
+    public class ScriptableObject : Object { }
 
     public class YieldInstruction { }
 
