@@ -13,11 +13,9 @@ namespace UnityEngine
         [SerializeField] private Quaternion localRotationValue = Quaternion.identity;
         [SerializeField] private Vector3 localScaleValue = Vector3.one;
 
-        public Transform parent { get => parentValue; set => SetParent(value, true); }
+        public Transform parent => parentValue;
         public Transform root => parentValue == null ? this : parentValue.root;
-        public int childCount => children.Count;
         public Vector3 localPosition { get => localPositionValue; set => localPositionValue = value; }
-        public Quaternion localRotation { get => localRotationValue; set => localRotationValue = value; }
         public Vector3 localScale { get => localScaleValue; set => localScaleValue = value; }
         public Vector3 localEulerAngles { get => localRotationValue.eulerAngles; set => localRotationValue = Quaternion.Euler(value); }
 
