@@ -9,7 +9,6 @@ namespace UnityEngine
     public enum LogType
     {
         Error,
-        Assert,
         Warning,
         Log,
         Exception
@@ -76,39 +75,29 @@ namespace UnityEngine
 
     public sealed class HeaderAttribute : PropertyAttribute
     {
-        public readonly string header;
-        public HeaderAttribute(string header) => this.header = header;
+        public HeaderAttribute(string header) { }
     }
 
     public sealed class TooltipAttribute : PropertyAttribute
     {
-        public readonly string tooltip;
-        public TooltipAttribute(string tooltip) => this.tooltip = tooltip;
+        public TooltipAttribute(string tooltip) { }
     }
 
     public sealed class SpaceAttribute : PropertyAttribute { }
 
     public sealed class TextAreaAttribute : PropertyAttribute
     {
-        public TextAreaAttribute() { }
         public TextAreaAttribute(int minLines, int maxLines) { }
     }
 
     public sealed class MinAttribute : PropertyAttribute
     {
-        public readonly float min;
-        public MinAttribute(float min) => this.min = min;
+        public MinAttribute(float min) { }
     }
 
     public sealed class RangeAttribute : PropertyAttribute
     {
-        public readonly float min, max;
-
-        public RangeAttribute(float min, float max)
-        {
-            this.min = min;
-            this.max = max;
-        }
+        public RangeAttribute(float min, float max) { }
     }
 
     [AttributeUsage(AttributeTargets.Class)]
@@ -128,12 +117,9 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
     public sealed class RequireComponent : Attribute
     {
-        public Type m_Type0, m_Type1;
+        public Type m_Type0;
 
         public RequireComponent(Type requiredComponent) => m_Type0 = requiredComponent;
-
-        public RequireComponent(Type requiredComponent, Type requiredComponent2) : this(requiredComponent) =>
-            m_Type1 = requiredComponent2;
     }
 
     public enum RuntimeInitializeLoadType
@@ -147,7 +133,6 @@ namespace UnityEngine
     {
         public RuntimeInitializeLoadType loadType { get; }
 
-        public RuntimeInitializeOnLoadMethodAttribute() : this(RuntimeInitializeLoadType.AfterSceneLoad) { }
         public RuntimeInitializeOnLoadMethodAttribute(RuntimeInitializeLoadType loadType) => this.loadType = loadType;
     }
 
@@ -185,18 +170,15 @@ namespace UnityEngine
         }
 
         [SerializeField] private MinMaxCurve startLifetime = 1f;
-        [NonSerialized] private bool playing;
 
         public MainModule main => new MainModule(this);
-        public bool isPlaying => playing;
 
         public void Play()
         {
-            playing = true;
             Engine.Output.WriteLine($"[Particles] {name} plays");
         }
 
-        public void Stop() => playing = false;
+        public void Stop() { }
     }
 
     public class Camera : Behaviour
@@ -209,21 +191,17 @@ namespace UnityEngine
     /// <summary>Overlap is a distance check between the objects' positions: enough for trigger enter and exit.</summary>
     public abstract class Collider : Component
     {
-        [SerializeField] private bool enabledValue = true;
         public bool isTrigger;
-        public Vector3 center;
 
-        public bool enabled { get => enabledValue; set => enabledValue = value; }
         internal abstract float Reach { get; }
 
         internal bool Overlaps(Collider other) =>
-            (transform.position + center - other.transform.position - other.center).magnitude <= Reach + other.Reach;
+            (transform.position - other.transform.position).magnitude <= Reach + other.Reach;
     }
 
     public class CapsuleCollider : Collider
     {
         public float radius = 0.5f;
-        public float height = 2f;
         internal override float Reach => radius * Mathf.Max(transform.lossyScale.x, transform.lossyScale.z);
     }
 

@@ -562,7 +562,7 @@ namespace UnityEngine
         /// <summary>Trigger enter and exit from overlapping radii: a physics engine is not rebuilt.</summary>
         private static void Physics()
         {
-            List<Collider> colliders = LiveComponents().OfType<Collider>().Where(c => c.enabled && c.gameObject.activeInHierarchy).ToList();
+            List<Collider> colliders = LiveComponents().OfType<Collider>().Where(c => c.gameObject.activeInHierarchy).ToList();
             HashSet<(Collider, Collider)> now = new HashSet<(Collider, Collider)>();
             for (int i = 0; i < colliders.Count; i++)
             {

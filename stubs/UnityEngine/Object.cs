@@ -116,12 +116,9 @@ namespace UnityEngine
         {
             foreach (RequireComponent require in type.GetCustomAttributes<RequireComponent>(true))
             {
-                foreach (Type required in new[] { require.m_Type0, require.m_Type1 }.Where(t => t != null))
+                if (GetComponent(require.m_Type0) == null)
                 {
-                    if (GetComponent(required) == null)
-                    {
-                        AddComponent(required);
-                    }
+                    AddComponent(require.m_Type0);
                 }
             }
             if (type == typeof(RectTransform))
