@@ -314,13 +314,19 @@ namespace UnityEngine
             {
                 foreach (MonoBehaviour behaviour in node.components.OfType<MonoBehaviour>().ToList())
                 {
-                    StopCoroutines(c => c.owner == behaviour);
-                    if (behaviour.enableSent)
-                    {
-                        behaviour.enableSent = false;
-                        Send(behaviour, "OnDisable");
-                    }
+                    Disable(behaviour);
                 }
+            }
+        }
+
+        /// <summary>The script's coroutines stop, and OnDisable follows an OnEnable.</summary>
+        private static void Disable(MonoBehaviour behaviour)
+        {
+            StopCoroutines(c => c.owner == behaviour);
+            if (behaviour.enableSent)
+            {
+                behaviour.enableSent = false;
+                Send(behaviour, "OnDisable");
             }
         }
 
@@ -392,12 +398,7 @@ namespace UnityEngine
             {
                 if (component is MonoBehaviour behaviour)
                 {
-                    StopCoroutines(c => c.owner == behaviour);
-                    if (behaviour.enableSent)
-                    {
-                        behaviour.enableSent = false;
-                        Send(behaviour, "OnDisable");
-                    }
+                    Disable(behaviour);
                     if (behaviour.awoken)
                     {
                         Send(behaviour, "OnDestroy");
@@ -612,8 +613,6 @@ namespace UnityEngine
                     queue.Enqueue((callback, state));
                 }
             }
-
-            public override void Send(SendOrPostCallback callback, object state) => callback(state);
 
             public void RunPending()
             {
