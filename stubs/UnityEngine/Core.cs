@@ -59,8 +59,8 @@ namespace UnityEngine
 
     public static class Screen
     {
-        public static int width { get; set; } = 1920;
-        public static int height { get; set; } = 1080;
+        public static int width { get; } = 1920;
+        public static int height { get; } = 1080;
     }
 
     #region Attributes
@@ -161,12 +161,12 @@ namespace UnityEngine
             public static implicit operator MinMaxCurve(float constant) => new MinMaxCurve(constant);
         }
 
-        /// <summary>A view on its particle system, as in Unity: setting a value changes the system.</summary>
+        /// <summary>A view on its particle system, as in Unity.</summary>
         public struct MainModule
         {
             private readonly ParticleSystem system;
             internal MainModule(ParticleSystem system) => this.system = system;
-            public MinMaxCurve startLifetime { get => system.startLifetime; set => system.startLifetime = value; }
+            public MinMaxCurve startLifetime => system.startLifetime;
         }
 
         [SerializeField] private MinMaxCurve startLifetime = 1f;
