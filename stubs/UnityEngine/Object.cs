@@ -203,25 +203,7 @@ namespace UnityEngine
 
     public class Behaviour : Component
     {
-        [NonSerialized] private bool enabledValue = true;
-
-        public bool enabled
-        {
-            get => enabledValue;
-            set
-            {
-                if (value == enabledValue)
-                {
-                    return;
-                }
-                enabledValue = value;
-                if (this is MonoBehaviour behaviour && behaviour.awoken && gameObject.activeInHierarchy && behaviour.enableSent != value)
-                {
-                    behaviour.enableSent = value;
-                    Engine.Send(behaviour, value ? "OnEnable" : "OnDisable");
-                }
-            }
-        }
+        public bool enabled => true;
 
         public bool isActiveAndEnabled => enabled && gameObject != null && gameObject.activeInHierarchy;
     }
