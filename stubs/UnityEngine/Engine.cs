@@ -314,13 +314,19 @@ namespace UnityEngine
             {
                 foreach (MonoBehaviour behaviour in node.components.OfType<MonoBehaviour>().ToList())
                 {
-                    StopCoroutines(c => c.owner == behaviour);
-                    if (behaviour.enableSent)
-                    {
-                        behaviour.enableSent = false;
-                        Send(behaviour, "OnDisable");
-                    }
+                    Disable(behaviour);
                 }
+            }
+        }
+
+        /// <summary>The script's coroutines stop, and OnDisable follows an OnEnable.</summary>
+        private static void Disable(MonoBehaviour behaviour)
+        {
+            StopCoroutines(c => c.owner == behaviour);
+            if (behaviour.enableSent)
+            {
+                behaviour.enableSent = false;
+                Send(behaviour, "OnDisable");
             }
         }
 
@@ -392,12 +398,7 @@ namespace UnityEngine
             {
                 if (component is MonoBehaviour behaviour)
                 {
-                    StopCoroutines(c => c.owner == behaviour);
-                    if (behaviour.enableSent)
-                    {
-                        behaviour.enableSent = false;
-                        Send(behaviour, "OnDisable");
-                    }
+                    Disable(behaviour);
                     if (behaviour.awoken)
                     {
                         Send(behaviour, "OnDestroy");
@@ -562,7 +563,7 @@ namespace UnityEngine
         /// <summary>Trigger enter and exit from overlapping radii: a physics engine is not rebuilt.</summary>
         private static void Physics()
         {
-            List<Collider> colliders = LiveComponents().OfType<Collider>().Where(c => c.enabled && c.gameObject.activeInHierarchy).ToList();
+            List<Collider> colliders = LiveComponents().OfType<Collider>().Where(c => c.gameObject.activeInHierarchy).ToList();
             HashSet<(Collider, Collider)> now = new HashSet<(Collider, Collider)>();
             for (int i = 0; i < colliders.Count; i++)
             {
@@ -612,8 +613,6 @@ namespace UnityEngine
                     queue.Enqueue((callback, state));
                 }
             }
-
-            public override void Send(SendOrPostCallback callback, object state) => callback(state);
 
             public void RunPending()
             {
