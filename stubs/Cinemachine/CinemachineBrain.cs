@@ -4,7 +4,7 @@ using UnityEngine;
 namespace Cinemachine
 {
     /// <summary>
-    /// Sits on the main camera. Each LateUpdate it takes the highest-priority active and enabled
+    /// Sits on the main camera. Each LateUpdate it takes the highest-priority active
     /// virtual camera, runs its pipeline and writes the final position and orientation into this
     /// transform.
     /// </summary>
@@ -16,7 +16,7 @@ namespace Cinemachine
             CinemachineVirtualCameraBase live = null;
             foreach (var vcam in CinemachineVirtualCameraBase.All)
             {
-                if (!vcam.enabled || !vcam.gameObject.activeInHierarchy)
+                if (!vcam.gameObject.activeInHierarchy)
                 {
                     continue;
                 }

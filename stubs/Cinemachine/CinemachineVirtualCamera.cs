@@ -5,7 +5,7 @@ using UnityEngine;
 namespace Cinemachine
 {
     /// <summary>
-    /// A virtual camera. The CinemachineBrain shows the active and enabled one with the highest
+    /// A virtual camera. The CinemachineBrain shows the active one with the highest
     /// Priority; on a tie the one enabled last.
     /// </summary>
     public abstract class CinemachineVirtualCameraBase : MonoBehaviour
@@ -48,12 +48,12 @@ namespace Cinemachine
         }
 
         /// <summary>
-        /// Runs Body, Aim, Noise and Finalize, calling every enabled extension on this object
+        /// Runs Body, Aim, Noise and Finalize, calling every extension on this object
         /// after each stage.
         /// </summary>
         internal CameraState ComputeState(float deltaTime)
         {
-            var extensions = System.Array.FindAll(GetComponents<CinemachineExtension>(), e => e != null && e.enabled);
+            var extensions = System.Array.FindAll(GetComponents<CinemachineExtension>(), e => e != null);
             var state = new CameraState { RawPosition = transform.position, RawOrientation = transform.rotation };
 
             if (Follow != null)

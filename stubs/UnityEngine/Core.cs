@@ -183,7 +183,7 @@ namespace UnityEngine
 
     public class Camera : Behaviour
     {
-        /// <summary>The first enabled camera tagged MainCamera.</summary>
+        /// <summary>The first active camera tagged MainCamera.</summary>
         public static Camera main =>
             Engine.LiveComponents().OfType<Camera>().FirstOrDefault(c => c.isActiveAndEnabled && c.CompareTag("MainCamera"));
     }

@@ -260,7 +260,7 @@ namespace UnityEngine
         {
             behaviour.awoken = true;
             Send(behaviour, "Awake");
-            if (!behaviour.destroyed && behaviour.enabled && behaviour.gameObject.activeInHierarchy && !behaviour.enableSent)
+            if (!behaviour.destroyed && behaviour.gameObject.activeInHierarchy && !behaviour.enableSent)
             {
                 behaviour.enableSent = true;
                 Send(behaviour, "OnEnable");
@@ -298,7 +298,7 @@ namespace UnityEngine
                     {
                         Awaken(behaviour);
                     }
-                    else if (behaviour.enabled && !behaviour.enableSent)
+                    else if (!behaviour.enableSent)
                     {
                         behaviour.enableSent = true;
                         Send(behaviour, "OnEnable");

@@ -203,9 +203,7 @@ namespace UnityEngine
 
     public class Behaviour : Component
     {
-        public bool enabled => true;
-
-        public bool isActiveAndEnabled => enabled && gameObject != null && gameObject.activeInHierarchy;
+        public bool isActiveAndEnabled => gameObject != null && gameObject.activeInHierarchy;
     }
 
     public class MonoBehaviour : Behaviour
