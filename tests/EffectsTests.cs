@@ -31,7 +31,7 @@ public class EffectsTests : GameTest
     }
 
     [Fact]
-    public void AVoiceWithARandomPitchStaysInTheRangeOfItsPitchData()
+    public void AVoiceWithARandomPitchStaysInTheRangeOfItsPitchDataAndALowerCaseClipPlays()
     {
         Random.InitState(5);
         Sound voice = (Sound)typeof(AnimaleseTranslator).GetField("animaleseResource", BindingFlags.NonPublic | BindingFlags.Instance)
@@ -39,8 +39,11 @@ public class EffectsTests : GameTest
         voice.RandomizePitch = World.Elder.PitchData.RandomizePitch = true;
         World.Elder.PitchData.MinPitch = 0.5f;
         World.Elder.PitchData.MaxPitch = 0.7f;
+        voice.AudioClips.Find(clip => clip.name == "SFX_W").name = "sfx_w";
 
-        List<float> pitches = Regex.Matches(Run("goto Elder", "press Interact", "wait 1"), @"on Speech at volume 1, pitch ([\d.]+)")
+        string talk = Run("goto Elder", "press Interact", "wait 1");
+        Assert.Contains("[Audio] sfx_w plays on Speech", talk);
+        List<float> pitches = Regex.Matches(talk, @"on Speech at volume 1, pitch ([\d.]+)")
             .Select(m => float.Parse(m.Groups[1].Value, System.Globalization.CultureInfo.InvariantCulture)).ToList();
         Assert.True(pitches.Count > 3 && pitches.Distinct().Count() > 1);
         Assert.All(pitches, pitch => Assert.InRange(pitch, 0.5f, 0.7f));

@@ -49,7 +49,7 @@ namespace SoundSystem
             {
                 if (IsALetterClip(letter, audioClip))
                 {
-                    audioManager.PlayAudioClipBySound(animaleseResource, audioClip.name.ToUpper());
+                    audioManager.PlayAudioClipBySound(animaleseResource, audioClip.name);
                 }
             }
 

@@ -220,13 +220,15 @@ namespace SoundSystem
         //Call when instantiating an ObjectBased sound
         public void AddObjectBasedSound(Sound sound)
         {
-            // A duplicate is only logged and is still added again.
+            // A duplicate is only logged and is not added again.
             if (objectBasedSounds.Contains(sound))
             {
                 Debug.Log("Sound " + sound.Id + " already exsits.");
             }
-
-            objectBasedSounds.Add(sound);
+            else
+            {
+                objectBasedSounds.Add(sound);
+            }
             // Object-based sounds get a mixer group but stay on their own objects.
             AssignAudioMixerGroup(sound);
         }

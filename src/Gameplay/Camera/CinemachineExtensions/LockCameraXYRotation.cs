@@ -26,7 +26,7 @@ namespace Gameplay.Camera.CinemachineExtensions
             if (stage == CinemachineCore.Stage.Finalize)
             {
                 Quaternion rotation = state.RawOrientation;
-                rotation = Quaternion.Euler(XRotation, YRotation, rotation.z);
+                rotation = Quaternion.Euler(XRotation, YRotation, rotation.eulerAngles.z);
                 state.RawOrientation = rotation;
             }
         }
