@@ -26,6 +26,7 @@ public class InteractTests : GameTest
         Assert.NotNull(GameObject.Find("Notification(Clone)"));
         Run("wait 0.2");
         Assert.Null(GameObject.Find("Notification(Clone)"));
+        Assert.Contains("Bottom/Notification(Clone)/Text: \"Picked up 1x Gem\"", Run("goto Chest", "press Interact", "show"));
     }
 
     [Fact]

@@ -30,6 +30,7 @@ public class MenuTests : GameTest
 
         Game.ItemInventoryManager.TryRemoveItem(World.Herb, 2);
         Assert.Equal("GemIcon", Object.FindObjectsOfType<ItemSlot>()[0].transform.Find("Icon").GetComponent<Image>().sprite.name);
+        Assert.DoesNotContain("ItemName", Run("select ItemSlot(Clone)#2", "show"));
         Assert.Contains("Rule set: Gameplay", Run("press DisplayInventory", "show"));
     }
 
@@ -61,10 +62,16 @@ public class MenuTests : GameTest
         Assert.True((entries[1].anchoredPosition - new Vector2(-300, 0)).magnitude < 0.01f);
         Run("stick -1 0");
         Assert.Equal("WindIcon", Sprite("EquippedSpell/EquippedIcon"));
-        Run("stick 0 0", "mouse 1900 540");
+        Run("release DisplayRadialMenu", "hold DisplayRadialMenu");
+        Assert.Single(Object.FindObjectsOfType<UI.RadialMenu.RadialMenuEntry>(), e => e.GetComponent<Image>().sprite.name == "EntryFrameSelected");
+        Run("stick -1 0", "stick 0 0", "mouse 1900 540");
         Assert.Equal("FireIcon", Sprite("EquippedSpell/EquippedIcon"));
 
         Run("release DisplayRadialMenu");
+        Assert.Same(World.Fire, Game.SpellInventoryManager.EquippedSpell);
+        Run("hold DisplayRadialMenu", "mouse 0 540");
+        Game.SpellInventoryManager.TryRemove(World.Wind);
+        Assert.DoesNotContain("Exception", Run("release DisplayRadialMenu"));
         Assert.Same(World.Fire, Game.SpellInventoryManager.EquippedSpell);
     }
 

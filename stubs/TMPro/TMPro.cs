@@ -27,15 +27,11 @@ namespace TMPro
         public string text { get => textValue; set => textValue = value ?? ""; }
         public void SetText(string sourceText) => text = sourceText;
 
-        /// <summary>Setting it also sets the canvas alpha that CrossFadeAlpha moved.</summary>
+        /// <summary>The colour's alpha; the canvas alpha that CrossFadeAlpha moves stays apart.</summary>
         public float alpha
         {
             get => color.a;
-            set
-            {
-                color = new Color(color.r, color.g, color.b, value);
-                CrossFadeAlpha(value, 0f, true);
-            }
+            set => color = new Color(color.r, color.g, color.b, value);
         }
 
         /// <summary>The text as shown: tags left out, cut at maxVisibleCharacters.</summary>

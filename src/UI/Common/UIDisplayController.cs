@@ -68,8 +68,8 @@ namespace UI.Common
                 
                 List<InputActionSet> actionSets = CreateUIControllerActionSets(uiController);
                 
-                // Controllers without both open and close actions stay registered but get no input
-                // actions, even with a default close.
+                // Controllers without both open and close actions stay registered and get only the
+                // default close, if they have one.
                 if (actionSets != null && actionSets.Count > 0)
                 {
                     uiDisplayEvents.Add(uiController.UIType, actionSets);
@@ -142,10 +142,10 @@ namespace UI.Common
                 return actionSets;
             }
 
-            // Returning null here also drops any default close action already collected.
+            // Any default close action already collected is kept.
             Debug.LogWarning($"uiOpenAction & uiCloseAction not defined for {uiController.UIType}");
 
-            return null;
+            return actionSets;
         }
 
         private void OnBackgroundBlur(bool isEnabled)

@@ -1,6 +1,7 @@
 using SoundSystem;
 using UnityEngine;
 using UnityEngine.Events;
+using UnityEngine.EventSystems;
 using UnityEngine.Serialization;
 using UnityEngine.UI;
 using Utility;
@@ -43,13 +44,17 @@ namespace UI.Common
         }
 
         /// <summary>
-        /// Select can also raise OnElementSelect, so focus may play the sound and raise FocusEvent
-        /// twice.
+        /// Selecting a button not yet selected raises OnElementSelect, which plays the sound and
+        /// raises FocusEvent, so they are not repeated here.
         /// </summary>
         public override void OnElementFocus()
         {
-            // Select the button
-            Select();
+            if (EventSystem.current.currentSelectedGameObject != gameObject)
+            {
+                // Select the button
+                Select();
+                return;
+            }
             
             MonoBehaviourSingleton<AudioManager>.Instance.PlaySound(navigateSound.Id);
             

@@ -1,4 +1,5 @@
 using System.Collections;
+using System.Globalization;
 using Gameplay.Character.NPC;
 using Gameplay.Character.Player.Input;
 using Gameplay.Dialogue;
@@ -204,8 +205,8 @@ namespace UI.Dialogue
                         maxVisibleCounter++;
                         dialogueText.maxVisibleCharacters = maxVisibleCounter;
                         // Delay per character is the inverse of speed: speed 20 gives 0.05 s. A
-                        // speed tag of 0 makes this infinite.
-                        yield return new WaitForSeconds(1f / currentTextSpeed);
+                        // speed tag of 0 waits one frame a character.
+                        yield return currentTextSpeed > 0 ? new WaitForSeconds(1f / currentTextSpeed) : null;
                     }
                     visibleCounter = 0;
                 }
@@ -229,14 +230,15 @@ namespace UI.Dialogue
             
             if (tag.StartsWith("speed="))
             {
-                // float.Parse uses the current culture and throws on text it cannot parse.
-                currentTextSpeed = float.Parse(tag.Split('=')[1]);
+                // Parsed with the invariant culture, so "0.5" reads the same on every system; text
+                // that is no number throws.
+                currentTextSpeed = float.Parse(tag.Split('=')[1], CultureInfo.InvariantCulture);
                 return null;
             }
 
             if (tag.StartsWith("pause="))
             {
-                var pauseTime = float.Parse(tag.Split('=')[1]);
+                var pauseTime = float.Parse(tag.Split('=')[1], CultureInfo.InvariantCulture);
                 return new WaitForSeconds(pauseTime);
             }
 

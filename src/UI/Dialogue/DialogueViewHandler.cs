@@ -103,8 +103,8 @@ namespace UI.Dialogue
         private UnityEvent<char, NPCSettings> characterTypedSoundEvent;
         
         /// <summary>
-        /// Holds requestInterrupt while a line runs and is cleared when options arrive, so
-        /// advancing during options does nothing.
+        /// Holds requestInterrupt while a line runs and is cleared when options arrive or an
+        /// advance takes it, so advancing during options does nothing.
         /// </summary>
         private System.Action advanceHandler;
         
@@ -219,10 +219,13 @@ namespace UI.Dialogue
                 // Finish it off and allow us to let it go on.
                 Task afterDelay = new Task(DelayOptions());
                 // Once the line is done, the next advance waits 0.5 s before asking the runner to
-                // move on.
+                // move on. The handler is taken now, so a second press in that time advances
+                // nothing and the next line is not skipped.
+                System.Action handler = advanceHandler;
+                advanceHandler = null;
                 afterDelay.Finished += _ =>
                 {
-                    advanceHandler?.Invoke();
+                    handler?.Invoke();
                 };
             }
         }

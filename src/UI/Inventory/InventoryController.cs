@@ -51,14 +51,16 @@ namespace UI.Inventory
         }
 
         /// <summary>
-        /// Clears every filled slot and refills from itemsValues, closing the gap left by a removed
-        /// item.
+        /// Clears every filled slot, with its click handler, and refills from itemsValues, closing
+        /// the gap left by a removed item.
         /// </summary>
         private void SortInventory()
         {
             var itemSlotNumber = itemSlots.FindAll(e => e.IsFilled);
             foreach (var itemSlot in itemSlotNumber)
             {
+                itemSlot.SlotSelectedEvent.RemoveAllListeners();
+                itemSlot.SlotSelectedEvent.AddListener(() => OnItemClicked(null));
                 itemSlot.RemoveItemProperties();
             }
 

@@ -135,13 +135,14 @@ namespace UI.Notification
         }
 
         /// <summary>
-        /// Text alpha is reset because CrossFadeAlpha leaves it at zero.
+        /// Text and canvas alpha are reset because CrossFadeAlpha leaves the canvas alpha at zero.
         /// </summary>
         private void ResetNotificationBehaviour()
         {
             notificationText.SetText("");
             notificationText.fontSize = initialFontSize;
             notificationText.alpha = 1f;
+            notificationText.CrossFadeAlpha(1f, 0f, false);
             topImage.color = initialTopColor;
             bottomImage.color = initialBottomColor;
             topImage.gameObject.SetActive(false);

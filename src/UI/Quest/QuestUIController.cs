@@ -69,8 +69,8 @@ namespace UI.Quest
         }
 
         /// <summary>
-        /// Finished quests are first built as active slots, the same as any quest, and move only
-        /// when a finish event arrives.
+        /// Finished quests are first built as active slots, the same as any quest, and then moved
+        /// as a finish event would move them.
         /// </summary>
         protected override void InitializeSlots()
         {
@@ -79,6 +79,7 @@ namespace UI.Quest
             
             GenerateSlotsByQuests(quests);
             GenerateSlotsByQuests(finishedQuests);
+            finishedQuests.ForEach(OnQuestFinish);
         }
 
         public override InputActionSet CreateUIOpenAction()

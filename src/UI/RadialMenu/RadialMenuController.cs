@@ -60,12 +60,17 @@ namespace UI.RadialMenu
 
         /// <summary>
         /// Focuses the first entry whenever spells exist or nothing is selected, so reopening
-        /// resets the selection to index 0.
+        /// resets the selection to index 0 and unfocuses the entry highlighted before.
         /// </summary>
         public override void OpenUI()
         {
             if (currentSelectedIndex == -1 || spells.Count >= 1)
             {
+                if (currentSelectedIndex != -1)
+                {
+                    entries[currentSelectedIndex].OnElementFocusOut();
+                }
+
                 if (ElementCount > 0)
                 {
                     currentSelectedIndex = 0;
@@ -154,11 +159,13 @@ namespace UI.RadialMenu
                 currentSelectedIndex = spells.IndexOf(equippedSpell);
             }
 
-            // Entries built here get no ClickEvent handler, unlike those added through
+            // Entries built here get the same ClickEvent handler as those added through
             // OnSpellAdded.
             foreach (Spell spell in spells)
             {
-                entries.Add(GenerateRadialButton(spell));
+                RadialMenuEntry spellEntry = GenerateRadialButton(spell);
+                spellEntry.ClickEvent += OnEntryClicked;
+                entries.Add(spellEntry);
             }
 
             if (currentSelectedIndex != -1)
@@ -215,6 +222,11 @@ namespace UI.RadialMenu
             RadialMenuEntry entry = entries[idx];
             entries.Remove(entries[idx]);
             spells.Remove(spells[idx]);
+            // The highlight stays on its spell; a removed highlighted spell leaves none.
+            if (currentSelectedIndex >= idx)
+            {
+                currentSelectedIndex = currentSelectedIndex == idx ? -1 : currentSelectedIndex - 1;
+            }
             Destroy(entry.gameObject);
             RearrangeEntries();
         }
