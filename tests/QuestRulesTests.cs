@@ -15,6 +15,7 @@ public class QuestRulesTests
     private readonly NPCSettings npc = Engine.Asset<NPCSettings>("Elder", n => n.Id = "elder");
     private readonly PlaceData mill = Engine.Asset<PlaceData>("Mill", p => p.Id = "mill");
     private readonly Item herb = Engine.Asset<Item>("Herb");
+    private readonly Item gem = Engine.Asset<Item>("Gem");
     private readonly StringWriter log = new StringWriter();
 
     public QuestRulesTests()
@@ -89,33 +90,40 @@ public class QuestRulesTests
     }
 
     [Fact]
-    public void ObtainCompletesOnlyWhenTheHeldCountReachesTheRequiredCountExactly()
+    public void ObtainCompletesOnlyWhenEachItemIsHeldInItsRequiredCount()
     {
-        ObtainObjective two = Objective<ObtainObjective>("ObtainTwo", "items", new List<ItemsValues> { new ItemsValues(herb, 2) });
-        Quests.OnQuestAssign(NewQuest("Herbs", two));
+        ObtainObjective obtain = Objective<ObtainObjective>("Obtain", "items", new List<ItemsValues> { new ItemsValues(herb, 2), new ItemsValues(gem, 1) });
+        Quests.OnQuestAssign(NewQuest("Herbs", obtain));
 
         Items.TryAddItem(herb, 1);
         Items.TryAddItem(herb, 2);
-        Assert.False(two.Completed);
-        Items.TryRemoveItem(herb, 2);
         Items.TryAddItem(herb, 1);
-        Assert.True(two.Completed);
+        Assert.False(obtain.Completed);
+        Items.TryAddItem(gem, 1);
+        Assert.True(obtain.Completed);
     }
 
     [Fact]
-    public void SupplyTakesTheItemsOnlyDuringEvaluation()
+    public void SupplyTakesAllTheItemsOnlyDuringEvaluationAndOnceAllAreHeld()
     {
-        SupplyObjective supply = Objective<SupplyObjective>("Supply", "NPCSettings", npc, "items", new List<ItemsValues> { new ItemsValues(herb, 2) });
+        SupplyObjective supply = Objective<SupplyObjective>("Supply", "NPCSettings", npc, "items",
+            new List<ItemsValues> { new ItemsValues(herb, 2), new ItemsValues(gem, 1) });
         Quest quest = NewQuest("Tea", supply);
         Quests.OnQuestAssign(quest);
         Items.TryAddItem(herb, 2);
+        quest.IsInEvaluationProcess = true;
+        MonoBehaviourSingleton<DialogueEventSystem>.Instance.OnRequestDialogueStart(npc);
+        Assert.False(supply.Completed);
+        Assert.True(Items.TryGetItemCount(herb, out _));
 
+        Items.TryAddItem(gem, 1);
+        quest.IsInEvaluationProcess = false;
         MonoBehaviourSingleton<DialogueEventSystem>.Instance.OnRequestDialogueStart(npc);
         Assert.False(supply.Completed);
         quest.IsInEvaluationProcess = true;
         MonoBehaviourSingleton<DialogueEventSystem>.Instance.OnRequestDialogueStart(npc);
         Assert.True(supply.Completed);
-        Assert.False(Items.TryGetItemCount(herb, out _));
+        Assert.False(Items.TryGetItemCount(herb, out _) || Items.TryGetItemCount(gem, out _));
     }
 
     [Fact]

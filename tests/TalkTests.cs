@@ -47,7 +47,7 @@ public class TalkTests : GameTest
     }
 
     [Fact]
-    public void TheElderQuestLineRunsToItsRewards()
+    public void TheElderQuestLineRunsToItsRewardsAndStartsAfreshInANewGame()
     {
         Assert.Contains("Started new  Quest The Quiet Mill", Talk(1) + Run("show"));
         Talk();
@@ -57,6 +57,9 @@ public class TalkTests : GameTest
         Run("goto Mill");
         Assert.Contains("Finished  Quest The Quiet Mill", Talk() + Run("show"));
         Assert.Equal(3, Count(World.Coin));
+        // Two quick presses after the first line advance one line only.
+        Run("goto Elder", "press Interact", "wait 0.5", "press Proceed", "wait 0.2", "press Proceed", "wait 0.3", "press Proceed");
+        Assert.Contains("DialogueText: \"One", Run("wait 1.2", "show"));
         Assert.Contains("Started new  Quest Herbs for Tea", Talk() + Run("show"));
 
         Run("goto Herb", "press Interact");
@@ -66,5 +69,14 @@ public class TalkTests : GameTest
         Assert.Equal(0, Count(World.Herb));
         Assert.Equal(2, Game.QuestInventoryManager.FinishedQuestsCopy.Count);
         Assert.Equal("HerbsComplete", World.Elder.YarnData.StartNode);
+
+        Run("press DisplaySettings", "click Exit", "wait 3");
+        StartGame();
+        Assert.Contains("Started new  Quest The Quiet Mill", Talk(1) + Run("show"));
+        Run("goto Mill");
+        Talk();
+        Talk();
+        Run("goto Chest", "press Interact");
+        Assert.Equal("Gather two herbs", Game.QuestInventoryManager.QuestsCopy[0].CurrentQuestObjective.Description);
     }
 }

@@ -409,6 +409,10 @@ namespace UnityEngine
             }
             else
             {
+                if (obj is ScriptableObject)
+                {
+                    Send(obj, "OnDisable");
+                }
                 obj.destroyed = true;
             }
         }

@@ -17,10 +17,11 @@ namespace Gameplay.QuestSystem
         private List<ItemsValues> items = new List<ItemsValues>();
 
         /// <summary>
-        /// Counts matching pickup events, not distinct items held.
+        /// Counts the distinct items whose held count has reached the required count.
         /// </summary>
         public int ObtainedItemsCount { get; private set; }
         public Dictionary<Item, int> ItemsToObtain { get; } = new Dictionary<Item, int>();
+        private readonly HashSet<Item> obtainedItems = new HashSet<Item>();
 
         public override void Initialize()
         {
@@ -40,6 +41,16 @@ namespace Gameplay.QuestSystem
             // Only additions are watched. Items lost later do not reduce ObtainedItemsCount.
             MonoBehaviourSingleton<GameStateManager>.Instance.ItemInventoryManager.ItemAddedEvent += OnObtainItemListen;
             base.Initialize();
+        }
+
+        /// <summary>
+        /// A new quest copy hooking this shared objective starts it with nothing obtained.
+        /// </summary>
+        protected override void ResetValues()
+        {
+            base.ResetValues();
+            ObtainedItemsCount = 0;
+            obtainedItems.Clear();
         }
 
         protected override void Terminate()
@@ -63,9 +74,10 @@ namespace Gameplay.QuestSystem
         {
             foreach (var itemToObtain in ItemsToObtain)
             {
-                // Matches only an event whose count equals the required count exactly. Example:
-                // needing 3 and picking up 1 three times never matches.
-                if (itemToObtain.Key == item && itemToObtain.Value == count)
+                // The event's count is the held count. Each item counts once, on the first event
+                // that holds at least the required count: needing 3, holding 1 and picking up 2
+                // matches.
+                if (itemToObtain.Key == item && itemToObtain.Value <= count && obtainedItems.Add(item))
                 {
                     ObtainedItemsCount++;
                 }

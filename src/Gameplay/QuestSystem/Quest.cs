@@ -91,6 +91,17 @@ namespace Gameplay.QuestSystem
             }
         }
 
+        /// <summary>
+        /// A destroyed copy stops listening to the shared objectives.
+        /// </summary>
+        private void OnDisable()
+        {
+            foreach (var questObjective in QuestObjectives)
+            {
+                questObjective.QuestObjectiveCompleted -= ProgressQuest;
+            }
+        }
+
         public void ResetValues()
         {
             questProgress = QuestProgress.NotStarted;

@@ -26,12 +26,17 @@ namespace Gameplay.QuestSystem
         /// settings list them.
         /// </summary>
         private int position;
+        /// <summary>
+        /// The NPC's start node as it was before any quest moved it.
+        /// </summary>
+        private string startNode;
 
         private void Start()
         {
             // Requires an NPCController on the same GameObject with at least one quest. quests[0]
             // below would fail on an empty list.
             npcSettings = GetComponent<NPCController>().NPCSettings;
+            startNode = npcSettings.YarnData.StartNode;
             foreach (var quest in npcSettings.Quests)
             {
                 quests.Add(Instantiate(quest));
@@ -49,9 +54,18 @@ namespace Gameplay.QuestSystem
             currentQuest.InitializeObtainObjectives();
         }
 
-        private void OnApplicationQuit()
+        /// <summary>
+        /// The NPC settings and the objectives are shared assets, so a destroyed NPC puts its start
+        /// node back and destroys its quest copies, which then stop listening to the objectives.
+        /// </summary>
+        private void OnDestroy()
         {
             questEventSystem.FinishQuestEvent -= OnQuestFinish;
+            npcSettings.YarnData.StartNode = startNode;
+            foreach (var quest in quests)
+            {
+                Destroy(quest);
+            }
         }
 
         /// <summary>

@@ -32,7 +32,7 @@ namespace Gameplay.QuestSystem
             ResetValues();
         }
 
-        private void ResetValues()
+        protected virtual void ResetValues()
         {
             Completed = false;
             initialized = false;

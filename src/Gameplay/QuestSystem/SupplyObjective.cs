@@ -63,24 +63,24 @@ namespace Gameplay.QuestSystem
             
             foreach (var itemToSupply in ItemsToSupply)
             {
-                // One required item missing from the inventory ends the whole check.
+                // One required item missing from the inventory, or held short, ends the whole check.
                 if (!itemInventoryManager.TryGetItemCount(itemToSupply.Key, out var count))
                 {
                     return;
                 }
 
-                if (itemToSupply.Value <= count && NPCSettings.Id == settings.Id)
+                if (itemToSupply.Value > count || NPCSettings.Id != settings.Id)
                 {
-                    if (!QuestParent.IsInEvaluationProcess)
-                    {
-                        return;
-                    }
-                    
-                    // Each item that is satisfied calls Evaluate. Items are removed only after
-                    // completion, so progression listeners see the inventory before removal.
-                    Evaluate();
-                    itemInventoryManager.TryRemoveItem(itemToSupply.Key, itemToSupply.Value);
+                    return;
                 }
+            }
+
+            // Evaluate runs once all items are satisfied. Items are removed only after
+            // completion, so progression listeners see the inventory before removal.
+            Evaluate();
+            foreach (var itemToSupply in ItemsToSupply)
+            {
+                itemInventoryManager.TryRemoveItem(itemToSupply.Key, itemToSupply.Value);
             }
         }
     }

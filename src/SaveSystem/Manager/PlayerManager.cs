@@ -1,10 +1,12 @@
 using System;
 using Gameplay;
+using Gameplay.QuestSystem;
 using Object = UnityEngine.Object;
 using System.Diagnostics;
 using Debug = UnityEngine.Debug;
 using SaveSystem.PlayerData;
 using UnityEngine;
+using Utility;
 
 namespace SaveSystem.Manager
 {
@@ -32,11 +34,13 @@ namespace SaveSystem.Manager
             if (player != null)
             {
                 Debug.LogWarning($"Player {player.Name} will be overwritten with Player {username}...");
+                MonoBehaviourSingleton<QuestEventSystem>.Instance.AssignQuestEvent -= QuestInventoryManager.AddQuest;
+                MonoBehaviourSingleton<QuestEventSystem>.Instance.FinishQuestEvent -= QuestInventoryManager.RemoveQuest;
             }
             player = new Player(username);
             ItemInventoryManager = new ItemInventoryManager(player);
-            // Each QuestInventoryManager subscribes to the quest events at build time and is never
-            // unsubscribed, so managers from earlier players keep receiving them.
+            // Each QuestInventoryManager subscribes to the quest events at build time; the earlier
+            // player's manager is unsubscribed above, so only the current one receives them.
             QuestInventoryManager = new QuestInventoryManager(player);
             SpellInventoryManager = new SpellInventoryManager(player);
         }

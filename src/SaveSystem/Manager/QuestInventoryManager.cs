@@ -59,10 +59,11 @@ namespace SaveSystem.Manager
             // skipped quietly.
             if (!questInventory.FinishedQuests.Contains(quest))
             {
-                // Remove runs before TryFinishQuest, so the quest leaves the active list even if
-                // finishing then fails.
-                if(questInventory.Quests.Remove(quest) && quest.TryFinishQuest())
+                // The quest leaves the active list only once it has finished, so a failed finish
+                // keeps it active.
+                if(questInventory.Quests.Contains(quest) && quest.TryFinishQuest())
                 {
+                    questInventory.Quests.Remove(quest);
                     questInventory.FinishedQuests.Add(quest);
                     QuestFinishedEvent?.Invoke(quest);
                     LogHelper.DebugEvent(nameof(QuestFinishedEvent), $"Finished Quest {quest.name} with last objective {quest.CurrentQuestObjective.Description}");

@@ -11,7 +11,8 @@ namespace Gameplay.Character.NPC
     {
         public YarnProject YarnProject;
         /// <summary>
-        /// QuestController moves it to the quest's progress and complete nodes.
+        /// QuestController moves it to the quest's progress and complete nodes, and puts it back
+        /// when the NPC is destroyed.
         /// </summary>
         public string StartNode = "Start";
     }
