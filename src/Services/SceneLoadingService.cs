@@ -15,15 +15,15 @@ namespace Services
     {
         [SerializeField]
         private string persistentScenePath;
-        public string PersistentScenePathPath => persistentScenePath;
+        public string PersistentScenePath => persistentScenePath;
         
         [SerializeField]
         private string mainMenuScenePath;
-        public string MainMenuScenePathPath => mainMenuScenePath;
+        public string MainMenuScenePath => mainMenuScenePath;
         
         [SerializeField]
         private string gameplayScenePath;
-        public string GameplayScenePathPath => gameplayScenePath;
+        public string GameplayScenePath => gameplayScenePath;
 
         [SerializeField]
         private List<string> scenePaths = new List<string>();
