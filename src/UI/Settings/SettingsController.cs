@@ -51,7 +51,7 @@ namespace UI.Settings
         /// </summary>
         public void OnMusicSliderValueChanged(float value)
         {
-            musicMixer.audioMixer.SetFloat("MusicVolume", Mathf.Log10(value) * 20);
+            musicMixer.audioMixer.SetFloat(AudioManager.MUSIC_MIXER_PARAM, Mathf.Log10(value) * AudioManager.VOLUME_MULTIPLIER);
         }
 
         /// <summary>
@@ -60,8 +60,8 @@ namespace UI.Settings
         /// </summary>
         public void OnSFXSliderValueChanged(float value)
         {
-            ambienceMixer.audioMixer.SetFloat("AmbienceVolume", Mathf.Log10(value) * 20);
-            sfxMixer.audioMixer.SetFloat("SFXVolume", (Mathf.Log10(value) * 20) - 10);
+            ambienceMixer.audioMixer.SetFloat(AudioManager.AMBIENT_MIXER_PARAM, Mathf.Log10(value) * AudioManager.VOLUME_MULTIPLIER);
+            sfxMixer.audioMixer.SetFloat(AudioManager.SFX_MIXER_PARAM, (Mathf.Log10(value) * AudioManager.VOLUME_MULTIPLIER) - 10);
         }
 
         public void OnGameExit()
