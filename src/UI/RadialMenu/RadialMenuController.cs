@@ -100,13 +100,13 @@ namespace UI.RadialMenu
 
         public override InputActionSet CreateUIOpenAction()
         {
-            return new InputActionSet(one => DisplayUI(one), InputActionEventType.ButtonJustPressed, $"{Action.DisplayRadialMenu}");
+            return new InputActionSet(data => DisplayUI(data), InputActionEventType.ButtonJustPressed, $"{Action.DisplayRadialMenu}");
         }
         
         public override InputActionSet CreateUICloseAction()
         {
             // Opens on press and closes as soon as the button is released.
-            return new InputActionSet(one => DisplayUI(one), InputActionEventType.ButtonNotPressed, $"{Action.DisplayRadialMenu}");
+            return new InputActionSet(data => DisplayUI(data), InputActionEventType.ButtonNotPressed, $"{Action.DisplayRadialMenu}");
         }
 
         protected override void PlayUIOpenSound(bool isEnabled)
@@ -197,11 +197,11 @@ namespace UI.RadialMenu
             float angle = 2 * Mathf.PI / entries.Count;
             for (int i = 0; i < entries.Count; i++)
             {
-                float y = Mathf.Sin(angle * i + angle / 2) * radius;
-                float x = Mathf.Cos(angle * i + angle / 2) * radius;
+                float x = Mathf.Sin(angle * i + angle / 2) * radius;
+                float y = Mathf.Cos(angle * i + angle / 2) * radius;
                 // Sin goes to x and cos to y, so angles run clockwise from the top. This matches
                 // Atan2(x, y) in the input interpreter.
-                entries[i].GetComponent<RectTransform>().anchoredPosition = new Vector2(y, x);
+                entries[i].GetComponent<RectTransform>().anchoredPosition = new Vector2(x, y);
             }
         }
 
@@ -231,9 +231,9 @@ namespace UI.RadialMenu
             RearrangeEntries();
         }
 
-        private void OnEntryClicked([CanBeNull] UIElementBase uiSelectableElementBase)
+        private void OnEntryClicked([CanBeNull] UIElementBase uiElementBase)
         {
-            if (uiSelectableElementBase is RadialMenuEntry spellEntry)
+            if (uiElementBase is RadialMenuEntry spellEntry)
             {
                 EntryClickEvent?.Invoke(spellEntry);
             }
