@@ -56,8 +56,8 @@ namespace UI.Inventory
         /// </summary>
         private void SortInventory()
         {
-            var itemSlotNumber = itemSlots.FindAll(e => e.IsFilled);
-            foreach (var itemSlot in itemSlotNumber)
+            var filledItemSlots = itemSlots.FindAll(e => e.IsFilled);
+            foreach (var itemSlot in filledItemSlots)
             {
                 itemSlot.SlotSelectedEvent.RemoveAllListeners();
                 itemSlot.SlotSelectedEvent.AddListener(() => OnItemClicked(null));
