@@ -25,12 +25,12 @@ namespace Utils.Tween
         /// </summary>
         private void ResetAnimationValues()
         {
-            bool flag = index == 0;
-            index = flag ? -1 : 0;
+            bool startsAtPositiveCorner = index == 0;
+            index = startsAtPositiveCorner ? -1 : 0;
 
             sprite.rectTransform.eulerAngles = new Vector3(30f, 0.0f, 0.0f);
-            sprite.rectTransform.anchoredPosition = new Vector2(flag ? POSITION : -POSITION, flag ? POSITION : -POSITION);
-            sprite.rectTransform.localScale = new Vector3(1f, 1f, 1f);
+            sprite.rectTransform.anchoredPosition = new Vector2(startsAtPositiveCorner ? POSITION : -POSITION, startsAtPositiveCorner ? POSITION : -POSITION);
+            sprite.rectTransform.localScale = Vector3.one;
         }
         
         /// <summary>
