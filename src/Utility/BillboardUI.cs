@@ -1,6 +1,6 @@
 using System;
 using UnityEngine;
-using Application = App.Helper;
+using App.Helper;
 
 namespace Utility
 {
@@ -20,7 +20,7 @@ namespace Utility
 			}
 			catch (NullReferenceException nullExecption)
 			{
-				Application.LogHelper.DebugException(nullExecption, "No active camera in scene.", Application.LoggerColor.red);
+				LogHelper.DebugException(nullExecption, "No active camera in scene.", LoggerColor.red);
 				throw;
 			}
 		}
